@@ -1,0 +1,12 @@
+namespace Fenriria.Lib.TIOMessage.Core
+{
+    /// <summary>
+    /// Choice of letter case for text.
+    /// </summary>
+    public enum TextContent
+    {
+        Default,
+        Lower,
+        Upper
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+
+namespace Fenriria.Observables
+{
+    public class MappedObservable<TIn,TOut> : IObservable<TOut>
+    {
+        private readonly Func<TIn,TOut> _map;
+        private readonly IObservable<TIn> _observable;
+
+        public MappedObservable(Func<TIn, TOut> map, IObservable<TIn> observable)
+        {
+            _map = map;
+            _observable = observable;
+        }
+        public IDisposable Subscribe(IObserver<TOut> observer)
+        {
+            // Only OnNext is forwarded, so completion and errors from the source never reach the
+            // observer.
+            return _observable.Subscribe(new DelegateObserver<TIn>(v =>
+            {
+                // The map runs once per subscriber for each notification, so side effects in it
+                // repeat per subscriber.
+                var mapped = _map(v);
+                observer.OnNext(mapped);
+            }));
+        }
+    }
+}

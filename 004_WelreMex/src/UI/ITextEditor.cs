@@ -1,0 +1,10 @@
+namespace WelreMex.UI
+{
+    internal interface ITextEditor
+    {
+        /// <summary>
+        /// Whole text of the editor.
+        /// </summary>
+        string Text { get; set; }
+    }
+}
