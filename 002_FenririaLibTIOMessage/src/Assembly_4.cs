@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using Fenriria.Lib.TIOMessage;
 using Fenriria.Lib.TIOMessage.Core;
+using BooleanConverter = Fenriria.Lib.TIOMessage.Core.BooleanConverter;
 
 namespace Fenriria.Lib.TIOMessage
 {

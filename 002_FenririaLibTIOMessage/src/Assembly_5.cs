@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using Fenriria.Lib.TIOMessage;
 using Fenriria.Lib.TIOMessage.Core;
+using BooleanConverter = Fenriria.Lib.TIOMessage.Core.BooleanConverter;
 
 namespace Fenriria.Lib.TIOMessage
 {
@@ -518,5 +519,12 @@ namespace Fenriria.Lib.TIOMessage
             get { return BooleanConverter.ToString(SpecialPacksAllowed, BooleanConverter.Mode.AsString); }
             set { SpecialPacksAllowed = BooleanConverter.ToBoolean(value, BooleanConverter.Mode.AsString); }
         }
+    }
+
+    /// <summary>
+    /// ConveyorHandoverPointConfig for TIOSysManConveyorSystemConfig.
+    /// </summary>
+    public class TIOSysManConveyorHandoverPointConfig
+    {
     }
 }

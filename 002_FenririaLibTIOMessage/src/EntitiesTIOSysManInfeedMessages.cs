@@ -1,6 +1,7 @@
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using Fenriria.Lib.TIOMessage.Core;
+using BooleanConverter = Fenriria.Lib.TIOMessage.Core.BooleanConverter;
 using System.ComponentModel;
 
 namespace Fenriria.Lib.TIOMessage

@@ -1,5 +1,6 @@
 using System.Xml.Serialization;
 using Fenriria.Lib.TIOMessage.Core;
+using BooleanConverter = Fenriria.Lib.TIOMessage.Core.BooleanConverter;
 using System.ComponentModel;
 namespace Fenriria.Lib.TIOMessage
 {

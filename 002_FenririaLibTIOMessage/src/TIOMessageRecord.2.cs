@@ -7,7 +7,7 @@ namespace Fenriria.Lib.TIOMessage
 {
     public enum TIOMessageOuterRootName
     {
-        Ignore,
+        NONE,
         XML,
         WaWi,
         WWKS2
@@ -93,9 +93,9 @@ namespace Fenriria.Lib.TIOMessage
         Height,
         Length,
         SpaceDiagonal,
-        BaseDiagonal,
+        DimensionFaceDiagonal,
         Volume,
-        TotalSpaceDiagonal
+        TotalDimensionBodyDiagonal
     }
 
     public enum TIOTransSysPackHandlingType

@@ -1,6 +1,7 @@
 using System.Xml.Serialization;
 using System.ComponentModel;
 using Fenriria.Lib.TIOMessage.Core;
+using BooleanConverter = Fenriria.Lib.TIOMessage.Core.BooleanConverter;
 
 namespace Fenriria.Lib.TIOMessage
 {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using WelreMex.Common.Tools;
 
 namespace WelreMex.Common
 {
@@ -47,7 +48,7 @@ namespace WelreMex.Common
         private static void CollectSupportedFileTypes()
         {
             m_Types.Clear();
-            foreach (Type t in Assembly.GetAssembly(typeof (LogSource)).GetTypes())
+            foreach (Type t in Assembly.GetAssembly(typeof (LogSource)).GetLoadableTypes())
             {
                 if (t.IsSubclassOf(typeof (FileSource)))
                 {

@@ -355,7 +355,7 @@ namespace WelreMex.Common
             // Every type in the assembly is tried and the first match wins, so when two parsers
             // accept the same header the choice follows reflection order. Returns null if none
             // match.
-            var types = Assembly.GetAssembly(typeof(LogParser)).GetTypes();
+            var types = Assembly.GetAssembly(typeof(LogParser)).GetLoadableTypes();
             foreach (var type in types)
             {
                 if (CanHandleSource(type, source, header))

@@ -73,7 +73,7 @@ namespace WelreMex.UI
 
             // TargetFrameworkName looks like ".NETFramework,Version=v4.8"; the part after '=' is
             // appended to the version label.
-            var sArr = AppContext.TargetFrameworkName.Split('=');
+            var sArr = (AppContext.TargetFrameworkName ?? "").Split('=');
             var fw = "";
 
             if (sArr.Length > 1)
@@ -514,12 +514,18 @@ namespace WelreMex.UI
             {
                 if (m_TextEditor == null)
                 {
-                    m_TextEditor = new TextEditor(tabPageText);
+                    m_TextEditor = CreateTextEditor();
                 }
 
                 m_TextEditor.Text = s;
             }
         }
+
+        /// <summary>
+        /// Kept apart from SetTextEditorText, so the WPF types are loaded only where it is called.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private ITextEditor CreateTextEditor() => new TextEditor(tabPageText);
 
         private void ShowAnalysis()
         {

@@ -7,7 +7,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 
-using Fenriria.Lib.TIOMessage.Message;
+using Fenriria.Lib.TIOMessage;
 using Microsoft.VisualBasic;
 using ICSharpCode.AvalonEdit;
 using WelreMex.Common;

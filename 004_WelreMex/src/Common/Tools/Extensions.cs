@@ -1,3 +1,7 @@
+using System;
+using System.Linq;
+using System.Reflection;
+
 namespace WelreMex.Common.Tools
 {
     internal static class Extensions
@@ -14,6 +18,21 @@ namespace WelreMex.Common.Tools
                 result = result * 10 + (s[start + i] - '0');
             }
             return result;
+        }
+
+        /// <summary>
+        /// The assembly's types that load; where the WPF editor's types cannot (Mono), the others.
+        /// </summary>
+        public static Type[] GetLoadableTypes(this Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                return ex.Types.Where(t => t != null).ToArray();
+            }
         }
     }
 }

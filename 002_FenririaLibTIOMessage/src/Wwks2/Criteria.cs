@@ -1,0 +1,9 @@
+namespace Fenriria.Lib.TIOMessage.Wwks2
+{
+    /// <summary>
+    /// Criteria class.
+    /// </summary>
+    public class Criteria
+    {
+    }
+}
