@@ -44,9 +44,9 @@ namespace Fenriria.Lib.Common
 
 		static CommonThread()
 		{
-			// Records the id of whichever thread first touches this class; WaitFor treats that
-			// thread as the main thread.
-			MainThreadId = AppDomain.GetCurrentThreadId();
+			// Records the managed id of whichever thread first touches this class; WaitFor treats
+			// that thread as the main thread.
+			MainThreadId = Thread.CurrentThread.ManagedThreadId;
 		}
 
 		~CommonThread()
@@ -107,7 +107,11 @@ namespace Fenriria.Lib.Common
 		public void Start()
 		{
 			if ( Handle != null && Unstarted )
+			{
+				// Set before the thread runs, so a WaitFor right after Start waits for it.
+				m_InExecute = true;
 				Handle.Start();
+			}
 		}
 
 		/// <summary>

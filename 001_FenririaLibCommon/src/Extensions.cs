@@ -124,15 +124,15 @@ namespace Fenriria.Lib.Common
 		}
 
 		/// <summary>
-		/// startIndex is not used. Returns the text before the first until, or the whole source if
-		/// until is missing or sits at index 0.
+		/// Returns the text from startIndex before the next until, or the whole rest from startIndex
+		/// if until is missing or sits at startIndex.
 		/// </summary>
 		public static string Substring( this string source, int startIndex, string until )
 		{
-			if ( source?.Contains( until ) == true && source.IndexOf( until ) > 0 )
-				return source.Substring( 0, source.IndexOf( until ) );
+			if ( source?.IndexOf( until, startIndex ) > startIndex )
+				return source.Substring( startIndex, source.IndexOf( until, startIndex ) - startIndex );
 			else
-				return source;
+				return source?.Substring( startIndex );
 		}
 	}
 }

@@ -64,7 +64,7 @@ namespace Fenriria.Observables
             {
                 // Removing a subscription that is already gone has no effect, so disposing twice
                 // is harmless.
-                Source._activeSubscriptions.Remove(this);
+                Source._activeSubscriptions.RemoveAll(s => ReferenceEquals(s, this));
             }
         }
     }

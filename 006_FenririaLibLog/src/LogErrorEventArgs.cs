@@ -1,0 +1,7 @@
+namespace Fenriria.Lib.Log {
+    /// <summary>
+    /// Arguments of the OnError event of the log manager.
+    /// </summary>
+    public class LogErrorEventArgs : System.EventArgs {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Fenriria.Lib.Log.Observer {
+    /// <summary>
+    /// The subject that appenders observe.
+    /// </summary>
+    internal class LogSubject {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Fenriria.Lib.Log.Observer {
+    /// <summary>
+    /// What a LogSubject sends to its observers.
+    /// </summary>
+    internal class Notification {
+    }
+}
