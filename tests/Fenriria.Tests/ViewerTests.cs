@@ -56,5 +56,37 @@ namespace Fenriria.Tests
                 Assert.True(PumpUntil(() => FindControls<LogView>(form).Any(v => v.Count == 2)));
             }
         }
+    
+        private static string StatusAfterOpening(string path, string expected)
+        {
+            using (var form = new FormMain(new[] { path }))
+            {
+                form.Show();
+                string Status() => string.Join("|", FindControls<StatusStrip>(form).SelectMany(s => s.Items.Cast<ToolStripItem>()).Select(i => i.Text));
+                PumpUntil(() => Status().Contains(expected));
+                return Status();
+            }
+        }
+
+        [Fact]
+        public void FilesThatCannotBeShownSayWhy()
+        {
+            Assert.Contains("Log file is empty.", StatusAfterOpening(WriteLog("20240501_Trace.log", ""), "Log file is empty."));
+            Assert.Contains("Could not find a suitable log file parser.", StatusAfterOpening(WriteLog("20240501.log", "plain words\nmore words\n"), "Could not find"));
+            Assert.Contains("Could not load log file.", StatusAfterOpening(WriteLog("missing.lvs", "{\"LogFile\":\"gone.log\"}"), "Could not load"));
+        }
+
+        [Fact]
+        public void SessionOpensItsLogRelativeToItselfWithItsFilter()
+        {
+            var log = WriteLog("20240501_Trace.log", "10:15:30,123;INFO;Main;1;0;42;Application started\r\n10:15:31,000;ERROR;Main;1;0;42;Something failed\r\n");
+            var session = Path.Combine(Path.GetDirectoryName(log), "view.lvs");
+            File.WriteAllText(session, "{\"LogFile\":\"20240501_Trace.log\",\"Settings\":{\"Filter\":{\"Text\":\"failed\"},\"Highlighted\":{}}}");
+            using (var form = new FormMain(new[] { session }))
+            {
+                form.Show();
+                Assert.True(PumpUntil(() => FindControls<LogView>(form).Any(v => v.Count == 1)));
+            }
+        }
     }
 }

@@ -51,7 +51,7 @@ namespace WelreMex.ApacheLog
         protected override void ProcessNewLines(List<string> lines)
         {
             // Results are stored by index so the parallel loop keeps the line order. Empty or
-            // failed lines leave null slots.
+            // failed lines leave null slots, which are dropped.
             LogEntry[] entries = new LogEntry[lines.Count];
             Parallel.For(0, lines.Count,
               i =>
@@ -108,11 +108,12 @@ namespace WelreMex.ApacheLog
                       }
                   }
               });
-            foreach (LogEntry entry in entries)
+            var list = entries.Where(e => e != null).ToList();
+            foreach (LogEntry entry in list)
             {
                 ApplyEntryId(entry);
             }
-            ProcessNewEntries(entries.ToList());
+            ProcessNewEntries(list);
         }
     }
 }

@@ -41,9 +41,10 @@ namespace WelreMex.Common
                         break;
 
                     var cf = ColumnFilter[idx];
-                    if (cf.Column >= 0 && cf.Column < entry.Data.Count)
+                    // A column of -1 stands for no cell, so only the context id can match it.
+                    if (cf.Column < entry.Data.Count)
                     {
-                        var data = entry.Data[cf.Column];
+                        var data = cf.Column >= 0 ? entry.Data[cf.Column] : null;
                         if (!string.IsNullOrEmpty(data))
                         {
                             foreach (var cfv in cf.Values)

@@ -126,15 +126,14 @@ namespace WelreMex.Csv
 
 
             // Expects the text to start with "(" and splits the comma list inside; for "(1,2,3)
-            // rest" it adds "1", "2" and "3,"... substring length ix - 2 drops one character
-            // before ")".
+            // rest" it adds "1", "2" and "3".
             Func<LogEntry, string, string> NextParens = (LogEntry entry, string s) =>
             {
                 var ix = s.IndexOf(")");
                 if (ix < 0)
                     return "";
 
-                foreach(var s2 in s.Substring(1, ix - 2).Split(','))
+                foreach(var s2 in s.Substring(1, ix - 1).Split(','))
                     entry.Data.Add(s2);
 
                 return s.Substring(ix + 1).Trim();
