@@ -12,12 +12,14 @@ namespace Fenriria.Tests
         public void RunHandsSynchronizeToTheMainThreadAndWaitForWaits()
         {
             var mainThread = Thread.CurrentThread.ManagedThreadId;
-            var queue = new System.Collections.Concurrent.BlockingCollection<Delegate>();
-            CommonThread.OnInvokeOnMainThread = d => { var done = new ManualResetEventSlim(); queue.Add((Action)(() => { d.DynamicInvoke(); done.Set(); })); done.Wait(); };
+            var queue = new System.Collections.Concurrent.BlockingCollection<Action>();
+            CommonThread.OnInvokeOnMainThread = d => { var done = new ManualResetEventSlim(); queue.Add(() => { try { d.DynamicInvoke(); } finally { done.Set(); } }); done.Wait(); };
             int syncThread = 0;
-            var worker = CommonThread.Run(() => { Thread.Sleep(200); CommonThread.Synchronize(() => syncThread = Thread.CurrentThread.ManagedThreadId); });
-            queue.Take().DynamicInvoke();
-            Assert.True(worker.Join(5000));
+            var worker = CommonThread.Run(() => CommonThread.Synchronize(() => syncThread = Thread.CurrentThread.ManagedThreadId));
+            // The main thread runs what is handed to it until the worker is done.
+            while (!worker.Join(0))
+                if (queue.TryTake(out var action, 20))
+                    try { action(); } catch { }
             Assert.Equal(mainThread, syncThread);
             Assert.True(worker.Finished);
 

@@ -113,5 +113,34 @@ namespace Fenriria.Tests
             byColumn.StartTimeStamp = entries[1].TimeStamp;
             Assert.Equal(new[] { "stop" }, Shown(byColumn));
         }
+    
+        [Fact]
+        public void AnalysisOfAnEmilEntryIsItsXmlTree()
+        {
+            var entries = Load(ViewerTests.WriteLog("E.MIL.20240501.log", "2024-05-01 10:00:00.123;A;<Msg a=\"1\"><B>x</B></Msg>\n"), out var parser);
+            var done = new ManualResetEventSlim();
+            LogAnalysis analysis = null;
+            parser.Analyze(entries.Single(), a => { analysis = a; done.Set(); });
+            Assert.True(done.Wait(5000));
+            var root = Assert.IsAssignableFrom<System.Xml.XmlElement>(analysis.Subject);
+            Assert.Equal("1", root.SelectSingleNode("//Msg/@a").Value);
+        }
+
+        [Fact]
+        public void ObservedFileDeliversAppendedLines()
+        {
+            var path = ViewerTests.WriteLog("20240501_Trace.log", "10:15:30,123;INFO;Main;1;0;42;first\n");
+            CommonThread.OnInvokeOnMainThread = d => d.DynamicInvoke();
+            ILogEntrySource parser = LogParser.CreateFromSource(FileSource.CreateFromSource(path));
+            var sink = new Sink();
+            parser.Sink = sink;
+            parser.ObserveSource = true;
+            parser.Activate();
+            Assert.True(ViewerTests.PumpUntil(() => sink.Entries.Count == 1));
+            File.AppendAllText(path, "10:15:31,000;INFO;Main;1;0;42;second\n");
+            Assert.True(ViewerTests.PumpUntil(() => sink.Entries.Count == 2));
+            parser.ObserveSource = false;
+            parser.CloseSource();
+        }
     }
 }

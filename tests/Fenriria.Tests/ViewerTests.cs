@@ -88,5 +88,61 @@ namespace Fenriria.Tests
                 Assert.True(PumpUntil(() => FindControls<LogView>(form).Any(v => v.Count == 1)));
             }
         }
+    
+        [Fact]
+        public void FolderArgumentListsItsLogsAndSubfolders()
+        {
+            var log = WriteLog("20240501_Trace.log", "10:15:30,123;INFO;Main;1;0;42;Application started\r\n");
+            var dir = Path.GetDirectoryName(log);
+            Directory.CreateDirectory(Path.Combine(dir, "archive"));
+            File.WriteAllText(Path.Combine(dir, "notes.txt"), "not a log");
+            using (var form = new FormMain(new[] { dir + Path.DirectorySeparatorChar }))
+            {
+                form.Show();
+                var list = FindControls<ListView>(form).Single();
+                Assert.True(PumpUntil(() => list.Items.Count == 2));
+                Assert.Equal(new[] { "archive", "20240501_Trace.log" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal(1, list.Items[0].ImageIndex);
+            }
+        }
+
+        [Fact]
+        public void HighlightedEntriesAreCountedPerColour()
+        {
+            var entries = LogFormatTests.Load("20240501_Trace.log", "10:15:30,123;INFO;Main;1;0;42;a\n10:15:31,000;INFO;Main;1;0;42;b\n");
+            using (var view = new LogView())
+            {
+                view.SetEntries(entries);
+                view.SelectedIndex = 0;
+                view.SetSelectedEntryBrush(LogView.HighlightBrushes[3]);
+                Assert.Equal(new[] { entries[0].Id }, view.Highlighted[3]);
+                view.SetSelectedEntryBrush(null);
+                Assert.Empty(view.Highlighted);
+            }
+        }
+    
+        [Fact]
+        public void LargeFileDialogCancelStopsLoading()
+        {
+            var path = WriteLog("20240502_Trace.log", "");
+            using (var writer = new StreamWriter(path))
+                for (int i = 0; i < 760000; i++)
+                    writer.Write("10:15:30,123;INFO;Main;1;0;42;xxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxxx\n");
+            FormLargeFile dialog = null;
+            EventHandler cancel = (s, e) => { var shown = Application.OpenForms.OfType<FormLargeFile>().FirstOrDefault(); if (shown != null) { dialog = shown; shown.CancelButton.PerformClick(); } };
+            Application.Idle += cancel;
+            try
+            {
+                using (var form = new FormMain(new[] { path }))
+                {
+                    Assert.NotNull(dialog);
+                    form.Show();
+                    var view = FindControls<LogView>(form).Single();
+                    PumpUntil(() => view.Count > 0);
+                    Assert.InRange(view.Count, 1, 759999);
+                }
+            }
+            finally { Application.Idle -= cancel; }
+        }
     }
 }
