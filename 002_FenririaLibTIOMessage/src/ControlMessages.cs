@@ -15,7 +15,8 @@ namespace Fenriria.Lib.TIOMessage
         /// <summary>
         /// Read-only alias for a misspelt attribute. Its getter returns null, so serialization
         /// never writes ProLogName, while reading either spelling fills PrologName. If both
-        /// attributes arrive, whichever the reader sets last wins.
+        /// attributes arrive, whichever the reader sets last wins. An empty value, which is what
+        /// ReplaceNullStrings gives every null string, leaves PrologName as it is.
         /// </summary>
         [XmlAttribute("ProLogName")]
         public string ProLogNameXML	// Das wäre besser gewesen, wurde aber versehentlich falsch implementiert => alias
@@ -23,7 +24,8 @@ namespace Fenriria.Lib.TIOMessage
             get {return null;}
             set
             {
-                PrologName = value;
+                if (value != string.Empty)
+                    PrologName = value;
             }
         }
 

@@ -408,8 +408,8 @@ namespace Fenriria.Lib.TIOMessage
             {
                 if (prInfo.PropertyType.IsGenericType)
                 {
-                    // A null collection value would throw here.
-                    foreach (object item in (System.Collections.IEnumerable) prInfo.GetValue(obj, null))
+                    // A null collection has no items to visit.
+                    foreach (object item in (System.Collections.IEnumerable) prInfo.GetValue(obj, null) ?? new object[0])
                     {
                         ReplaceNullStrings(item);
                     }

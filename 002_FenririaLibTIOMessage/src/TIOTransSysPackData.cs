@@ -245,9 +245,9 @@ namespace Fenriria.Lib.TIOMessage
                     SerialNumber = reader.ReadContentAsString();
                 }
             }
-            // Moves past the element once its attributes are read. Any child content is not
-            // handled here.
-            reader.Read();
+            // Moves past the whole element, its end tag included, once its attributes are read. Any
+            // child content is not handled here.
+            reader.Skip();
         }
 
         /// <summary>

@@ -110,7 +110,7 @@ namespace Fenriria.Lib.TIOMessage
 
                 if ("VarString".Equals(type))
                 {
-                    val = RetrieveVarString(sr, length);
+                    val = RetrieveVarString(sr, length, dest.Name.Equals("DMsg") || dest.Name.Equals("DCmd") ? 1 : 0);
                 }
 
                 // A list is a count field followed by that many Record children, each parsed with
@@ -189,12 +189,13 @@ namespace Fenriria.Lib.TIOMessage
         /// <param name="elem">Element to analyze.</param>
         private void ReadDDialog(XmlElement elem)
         {
-            // For Mode 1 the Buffer text is parsed as XML and moved into a Buffer child element;
-            // markup that is not well-formed throws. Other modes keep the attribute.
+            // For any Mode but 0 the Buffer text is parsed as XML and moved into a Buffer child
+            // element, as TIOWaWiDMessage reads it; markup that is not well-formed throws. Mode 0
+            // keeps the attribute.
             if (elem.HasAttribute("Mode") && elem.HasAttribute("Buffer"))
             {
                 int mode;
-                if (int.TryParse(elem.Attributes["Mode"].Value, out mode) && mode == 1)
+                if (int.TryParse(elem.Attributes["Mode"].Value, out mode) && mode != 0)
                 {
                     XmlElement buffer = elem.OwnerDocument.CreateElement("Buffer");
                     elem.AppendChild(buffer);
@@ -240,11 +241,12 @@ namespace Fenriria.Lib.TIOMessage
             return sb.ToString().Trim(new char[] { ' ', '\0' });
         }
 
-        private string RetrieveVarString(StringReader sr, int length)
+        private string RetrieveVarString(StringReader sr, int length, int addLength)
         {
             int strl = RetrieveInteger(sr, length);
-            // The extra character covers the trailing NUL that WriteVarString appends.
-            return RetrieveString(sr, strl + 1);
+            // The trailing NUL that WriteVarString appends is read too: a count of 0 is followed by
+            // the NUL alone, and for DMsg and DCmd (addLength 1) the count already includes it.
+            return RetrieveString(sr, strl > 0 ? strl + 1 - addLength : 1);
         }
 
         public string ToBinary(string xml)
@@ -416,7 +418,7 @@ namespace Fenriria.Lib.TIOMessage
                          select child).ToList<XmlElement>();
                     // The count is the number of Record children, padded like any integer field.
                     WriteInteger(dest, length, children.Count.ToString());
-                    foreach (XmlElement child in children.Take<XmlElement>(10))
+                    foreach (XmlElement child in children)
                     {
                         XmlToBinary(dest, xmlPath, child);
                     }

@@ -16,8 +16,9 @@ namespace Example
                 case "common": CommonExample.Run(rest); return 0;
                 case "observables": ObservablesExample.Run(rest); return 0;
                 case "log": LogExample.Run(rest); return 0;
+                case "tiomessage": TIOMessageExample.Run(rest); return 0;
                 default:
-                    Console.Error.WriteLine("usage: Example.exe common|observables|log <input>");
+                    Console.Error.WriteLine("usage: Example.exe common|observables|log|tiomessage <input>");
                     return 1;
             }
         }

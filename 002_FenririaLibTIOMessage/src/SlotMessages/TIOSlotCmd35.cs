@@ -68,13 +68,13 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
             string text = base.GetText();
             string s = "";
 
-            // The text is taken only if it ends in a double splitter, and that ending is removed;
-            // otherwise an empty string is sent.
+            // The text is taken only if it ends in a double splitter, which is kept so the reader
+            // finds the last line; otherwise an empty string is sent.
             string AStr = ListToString(m_msglist, Constants.CInterpreterReplace);
             if ((AStr.Length > 1) && (AStr[AStr.Length - 1] == '|') && (AStr[AStr.Length - 2] == '|') &&
                 (AStr.Length > 2))
             {
-                s = AStr.Substring(0, AStr.Length - 2);
+                s = AStr;
             }
 
             return text + s;

@@ -270,8 +270,7 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
                 if (anz > 4)
                 {
                     // Each reserve part beyond the first is appended with "|" and also returned
-                    // through the ref codes. With exactly five parts, Reserve becomes the
-                    // unterminated remainder after the last "|", replacing val[4].
+                    // through the ref codes.
                     ResCode1 = val[4];
                     result.Reserve = val[4];
                     if (anz > 5)
@@ -284,7 +283,6 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
                             result.Reserve += "|" + val[6];
                         }
                     }
-                    else result.Reserve = s;
                 }
             }
 
@@ -590,9 +588,10 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
         {
             string result = value;
             var val = value;
-            // Only the error list is cleared. m_Values keeps growing across calls, so a second
-            // SetText on the same instance reads the first telegram's fields at the same indexes.
+            // Both lists are cleared, so a second SetText on the same instance reads only the new
+            // telegram's fields.
             m_SlotErrors.Clear();
+            m_Values.Clear();
 
             int p = result.IndexOf("\r\n");
 
@@ -759,8 +758,8 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
         protected override void SetText(string value)
         {
             base.SetText(value);
-            // SetText reads the input date at 8 and the expiry date at 9, but GetText writes the
-            // expiry date first. A round trip therefore swaps the two fields.
+            // SetText reads the input date at 8 and the expiry date at 9, in the order GetText
+            // writes them.
             InputDate = ConvertString(8, TIOSlotCmdError.sceDate, TIOSlotCmdError.sceDateMissing); ;
             ExpiryDate = ConvertString(9, TIOSlotCmdError.sceDate, TIOSlotCmdError.sceDateMissing); ;
         }
@@ -768,8 +767,8 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
         protected override string GetText()
         {
             string result = base.GetText() +
-                            ExpiryDate + "\r\n" +
-                            InputDate + "\r\n";
+                            InputDate + "\r\n" +
+                            ExpiryDate + "\r\n";
 
             return result;
         }
