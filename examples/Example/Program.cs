@@ -17,8 +17,9 @@ namespace Example
                 case "observables": ObservablesExample.Run(rest); return 0;
                 case "log": LogExample.Run(rest); return 0;
                 case "tiomessage": TIOMessageExample.Run(rest); return 0;
+                case "security": SecurityExample.Run(rest); return 0;
                 default:
-                    Console.Error.WriteLine("usage: Example.exe common|observables|log|tiomessage <input>");
+                    Console.Error.WriteLine("usage: Example.exe common|observables|log|tiomessage|security <input>");
                     return 1;
             }
         }

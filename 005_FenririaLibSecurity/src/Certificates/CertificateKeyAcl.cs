@@ -368,7 +368,7 @@ namespace Fenriria.Lib.Security.Certificates
             Advapi32.LookupAccountName(null, accountName, IntPtr.Zero, ref sidLenth, null, ref domainLength, ref sidType);
             int errorCode = Marshal.GetLastWin32Error();
 
-            if (errorCode != Kernel32.ERROR_INSUFFICIENT_BUFFER || sidLenth == 0)
+            if (errorCode != WinError.ERROR_INSUFFICIENT_BUFFER || sidLenth == 0)
             {
                 // For unknown accounts the call should fail with ERR_NONE_MAPPED
                 this.Error($"LookupAccountName for '{accountName}' failed with error '{errorCode}'.");

@@ -12,6 +12,8 @@ namespace Fenriria.Lib.Security.Native
     {
         #region constants
 
+        public const int ERROR_SUCCESS = 0;
+
         // Dwords
 
         public const uint LMEM_FIXED = 0;
