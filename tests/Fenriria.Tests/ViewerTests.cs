@@ -137,12 +137,34 @@ namespace Fenriria.Tests
                 {
                     Assert.NotNull(dialog);
                     form.Show();
-                    var view = FindControls<LogView>(form).Single();
-                    PumpUntil(() => view.Count > 0);
-                    Assert.InRange(view.Count, 1, 759999);
+                    Assert.True(PumpUntil(() => FindControls<LogView>(form).Any(v => v.Count > 0)), string.Join(",", FindControls<Control>(form).Select(c => c.GetType().Name + ":" + c.Name)));
+                    Assert.InRange(FindControls<LogView>(form).Single().Count, 1, 759999);
                 }
             }
             finally { Application.Idle -= cancel; }
+        }
+    
+        [Fact]
+        public void SyncedTimeStampMovesTheOtherViewAndCloseRemovesTheTab()
+        {
+            var first = WriteLog("20240501_Trace.log", "10:00:00,000;INFO;A;1;0;1;a1\r\n10:00:05,000;INFO;A;1;0;1;a2\r\n");
+            var second = WriteLog("20240501_Trace.log", "10:00:01,000;INFO;B;1;0;1;b1\r\n10:00:06,000;INFO;B;1;0;1;b2\r\n");
+            using (var form = new FormMain(new[] { first }))
+            using (var other = new FormLogView(second, form))
+            {
+                form.Show();
+                other.Show();
+                var firstView = FindControls<FormLogView>(form).Single();
+                var otherView = FindControls<LogView>(other).Single();
+                Assert.True(PumpUntil(() => otherView.Count == 2 && FindControls<LogView>(form).Single().Count == 2));
+                FindControls<CheckBox>(form).Single(c => c.Name == "checkBoxSyncTimeStamps").Checked = true;
+
+                ((ILogSync)form).Sync(firstView, new DateTime(2024, 5, 1, 10, 0, 2));
+                Assert.Equal(1, otherView.SelectedIndex);
+
+                ((ILogSync)form).Close(firstView);
+                Assert.Equal(0, FindControls<TabControl>(form).Single(t => t.Name == "tabControlLogViews").TabCount);
+            }
         }
     }
 }
