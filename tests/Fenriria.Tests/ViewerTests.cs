@@ -166,5 +166,41 @@ namespace Fenriria.Tests
                 Assert.Equal(0, FindControls<TabControl>(form).Single(t => t.Name == "tabControlLogViews").TabCount);
             }
         }
+    
+        [Fact]
+        public void TailModeAndTimeFilterLimitTheShownEntries()
+        {
+            var lines = string.Concat(Enumerable.Range(0, 150).Select(i => $"10:{i / 60:00}:{i % 60:00},000;INFO;Main;1;0;1;entry {i}\r\n"));
+            using (var form = new FormMain(new[] { WriteLog("20240501_Trace.log", lines) }))
+            {
+                form.Show();
+                var view = FindControls<LogView>(form).Single();
+                var timeFilter = FindControls<TimeFilter>(form).Single();
+                Assert.True(PumpUntil(() => view.Count == 150));
+                timeFilter.TailMode = true;
+                Assert.True(PumpUntil(() => view.Count == TimeFilter.TailCount));
+                timeFilter.TailMode = false;
+                timeFilter.Start = new DateTime(2024, 5, 1, 10, 2, 20);
+                Assert.True(PumpUntil(() => view.Count == 10));
+            }
+        }
+    
+        [Fact]
+        public void FilterOfALogIsKeptForTheNextOpening()
+        {
+            var text = "11:11:11,111;INFO;Main;1;0;42;kept started\r\n11:11:12,222;ERROR;Main;1;0;42;kept failed\r\n";
+            WelreMex.Config.Settings.Default.LogSettings?.Clear();
+            using (var form = new FormMain(new[] { WriteLog("20240501_Trace.log", text) }))
+            {
+                form.Show();
+                Assert.True(PumpUntil(() => FindControls<LogView>(form).Single().Count == 2));
+                FindControls<FormLogView>(form).Single().Parser.Filter.Text = "failed";
+            }
+            using (var form = new FormMain(new[] { WriteLog("20240501_Trace.log", text) }))
+            {
+                form.Show();
+                Assert.True(PumpUntil(() => FindControls<LogView>(form).Single().Count == 1));
+            }
+        }
     }
 }
