@@ -23,10 +23,15 @@ namespace Fenriria.Lib.Security.Tests
 
         public TestPki()
         {
-            Root = CreateRoot("CN=Fenriria Test Root", Convert.FromHexString(FenririaRootSerial));
+            // A unique subject, and no roots left over from an interrupted run: chain building
+            // looks issuers up by subject.
+            Root = CreateRoot($"CN=Fenriria Test Root {Guid.NewGuid():N}", Convert.FromHexString(FenririaRootSerial));
             using (var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
             {
                 store.Open(OpenFlags.ReadWrite);
+                foreach (var old in store.Certificates)
+                    if (old.Subject.StartsWith("CN=Fenriria Test Root"))
+                        store.Remove(old);
                 store.Add(new X509Certificate2(Root.Export(X509ContentType.Cert)));
             }
 

@@ -133,40 +133,53 @@ namespace Fenriria.Tests
             Application.Idle += cancel;
             try
             {
-                using (var form = new FormMain(new[] { path }))
+                using (var form = new FormMain(new[] { Path.GetDirectoryName(path) + Path.DirectorySeparatorChar }))
+                using (var logView = new FormLogView(path, form))
                 {
                     Assert.NotNull(dialog);
                     form.Show();
-                    Assert.True(PumpUntil(() => FindControls<LogView>(form).Any(v => v.Count > 0)), string.Join(",", FindControls<Control>(form).Select(c => c.GetType().Name + ":" + c.Name)));
-                    Assert.InRange(FindControls<LogView>(form).Single().Count, 1, 759999);
+                    var view = FindControls<LogView>(logView).Single();
+                    Assert.True(PumpUntil(() => view.Count > 0));
+                    Assert.InRange(view.Count, 1, 759999);
                 }
             }
             finally { Application.Idle -= cancel; }
         }
     
         [Fact]
-        public void SyncedTimeStampMovesTheOtherViewAndCloseRemovesTheTab()
+        public void TabsOfAFolderAreSyncedCombinedDetachedAndClosed()
         {
             var first = WriteLog("20240501_Trace.log", "10:00:00,000;INFO;A;1;0;1;a1\r\n10:00:05,000;INFO;A;1;0;1;a2\r\n");
-            var second = WriteLog("20240501_Trace.log", "10:00:01,000;INFO;B;1;0;1;b1\r\n10:00:06,000;INFO;B;1;0;1;b2\r\n");
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(first), "20240501_Robot.log"), "10:00:01,000;INFO;B;1;0;1;b1\r\n10:00:06,000;INFO;B;1;0;1;b2\r\n");
             using (var form = new FormMain(new[] { first }))
-            using (var other = new FormLogView(second, form))
             {
                 form.Show();
-                other.Show();
-                var firstView = FindControls<FormLogView>(form).Single();
-                var otherView = FindControls<LogView>(other).Single();
-                Assert.True(PumpUntil(() => otherView.Count == 2 && FindControls<LogView>(form).Single().Count == 2));
+                var tabs = FindControls<TabControl>(form).Single(t => t.Name == "tabControlLogViews");
+                var files = FindControls<ListView>(form).Single();
+                Assert.True(PumpUntil(() => files.Items.Count == 2));
+                files.Items.Cast<ListViewItem>().Single(i => i.Text == "20240501_Robot.log").Selected = true;
+                Raise(files, "OnDoubleClick", EventArgs.Empty);
+                Assert.True(PumpUntil(() => tabs.TabCount == 2 && FindControls<LogView>(form).All(v => v.Count == 2)));
+
                 FindControls<CheckBox>(form).Single(c => c.Name == "checkBoxSyncTimeStamps").Checked = true;
+                var views = FindControls<FormLogView>(form).ToList();
+                ((ILogSync)form).Sync(views[0], new DateTime(2024, 5, 1, 10, 0, 2));
+                Assert.Equal(1, FindControls<LogView>(views[1]).Single().SelectedIndex);
 
-                ((ILogSync)form).Sync(firstView, new DateTime(2024, 5, 1, 10, 0, 2));
-                Assert.Equal(1, otherView.SelectedIndex);
+                Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.M));
+                Assert.True(PumpUntil(() => tabs.TabCount == 3 && FindControls<LogView>(tabs.TabPages[2]).Single().Count == 4));
 
-                ((ILogSync)form).Close(firstView);
-                Assert.Equal(0, FindControls<TabControl>(form).Single(t => t.Name == "tabControlLogViews").TabCount);
+                var combined = FindControls<FormLogView>(tabs.TabPages[2]).Single();
+                Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.D));
+                Assert.Equal(2, tabs.TabCount);
+                Assert.True(PumpUntil(() => combined.TopLevel && combined.Visible));
+                ((ILogSync)form).Close(combined);
+                ((ILogSync)form).Close(views[0]);
+                Assert.Equal(1, tabs.TabCount);
+                Assert.True(combined.IsDisposed);
             }
         }
-    
+
         [Fact]
         public void TailModeAndTimeFilterLimitTheShownEntries()
         {
@@ -200,6 +213,36 @@ namespace Fenriria.Tests
             {
                 form.Show();
                 Assert.True(PumpUntil(() => FindControls<LogView>(form).Single().Count == 1));
+            }
+        }
+    
+        /// <summary>
+        /// Raises a control's input event as the user's key press or click would.
+        /// </summary>
+        private static void Raise(Control control, string onEvent, EventArgs e) =>
+            control.GetType().GetMethod(onEvent, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+
+        [Fact]
+        public void EnteredFiltersGoToTheHistoryWherePinnedOnesStay()
+        {
+            WelreMex.Config.Settings.Default.FilterHistory = null;
+            using (var form = new FormMain(new[] { WriteLog("20240501_Trace.log", "12:00:00,000;INFO;Main;1;0;42;pinned start\r\n12:00:01,000;ERROR;Main;1;0;42;pinned failed\r\n") }))
+            {
+                form.Show();
+                var view = FindControls<LogView>(form).Single();
+                Assert.True(PumpUntil(() => view.Count == 2));
+                var combo = FindControls<ComboBox>(form).Single(c => c.Name == "comboBoxFilter");
+                void Enter(string text) { combo.Text = text; Raise(combo, "OnKeyPress", new KeyPressEventArgs('\r')); }
+
+                Enter("failed");
+                Assert.True(PumpUntil(() => view.Count == 1));
+                Raise(FindControls<CheckBox>(form).Single(c => c.Name == "checkBoxPinFilter"), "OnClick", EventArgs.Empty);
+                for (int i = 0; i < 20; i++)
+                    Enter("filter " + i);
+                var history = WelreMex.Config.Settings.Default.FilterHistory;
+                Assert.Equal(18, history.Count);
+                Assert.Equal("filter 19", history[0].Text);
+                Assert.True(history.Single(f => f.Text == "failed").Pinned);
             }
         }
     }
