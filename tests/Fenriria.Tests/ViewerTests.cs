@@ -73,22 +73,60 @@ namespace Fenriria.Tests
         {
             Assert.Contains("Log file is empty.", StatusAfterOpening(WriteLog("20240501_Trace.log", ""), "Log file is empty."));
             Assert.Contains("Could not find a suitable log file parser.", StatusAfterOpening(WriteLog("20240501.log", "plain words\nmore words\n"), "Could not find"));
-            Assert.Contains("Could not load log file.", StatusAfterOpening(WriteLog("missing.lvs", "{\"LogFile\":\"gone.log\"}"), "Could not load"));
+        }
+
+        /// <summary>
+        /// Answers the next file dialog as the user would: types the path and presses Save.
+        /// </summary>
+        private static void SaveAs(string path, Action openDialog)
+        {
+            EventHandler answer = null;
+            answer = (s, e) =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().FullName.Contains("DialogForm"));
+                if (dialog == null)
+                    return;
+                Application.Idle -= answer;
+                FindControls<ComboBox>(dialog).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                FindControls<Button>(dialog).Single(b => b.Text == "Save").PerformClick();
+            };
+            Application.Idle += answer;
+            try { openDialog(); }
+            finally { Application.Idle -= answer; }
         }
 
         [Fact]
-        public void SessionOpensItsLogRelativeToItselfWithItsFilter()
+        public void SessionAndCsvExportAreSavedAndTheSessionOpensWithItsFilter()
         {
-            var log = WriteLog("20240501_Trace.log", "10:15:30,123;INFO;Main;1;0;42;Application started\r\n10:15:31,000;ERROR;Main;1;0;42;Something failed\r\n");
+            WelreMex.Config.Settings.Default.LogSettings?.Clear();
+            var log = WriteLog("20240501_Trace.log", "13:00:00,000;INFO;Main;1;0;42;session started\r\n13:00:01,000;ERROR;Main;1;0;42;session failed\r\n");
             var session = Path.Combine(Path.GetDirectoryName(log), "view.lvs");
-            File.WriteAllText(session, "{\"LogFile\":\"20240501_Trace.log\",\"Settings\":{\"Filter\":{\"Text\":\"failed\"},\"Highlighted\":{}}}");
+            var csv = Path.Combine(Path.GetDirectoryName(log), "shown.csv");
+            using (var form = new FormMain(new[] { log }))
+            {
+                form.Show();
+                var view = FindControls<LogView>(form).Single();
+                Assert.True(PumpUntil(() => view.Count == 2));
+                var combo = FindControls<ComboBox>(form).Single(c => c.Name == "comboBoxFilter");
+                combo.Text = "failed";
+                Raise(combo, "OnKeyPress", new KeyPressEventArgs('\r'));
+                Assert.True(PumpUntil(() => view.Count == 1));
+
+                SaveAs(session, () => FindControls<Button>(form).Single(b => b.Name == "buttonSaveSession").PerformClick());
+                SaveAs(csv, () => Raise(combo, "OnKeyPress", new KeyPressEventArgs('\x13')));
+            }
+            Assert.Equal(new[] { "Time;LogLevel;Module;ThreadID;ParentID;Id;Text", "\"13:00:01,000\";ERROR;Main;1;0;42;\"session failed\"" }, File.ReadAllLines(csv));
+
+            File.Move(log, Path.Combine(Path.GetDirectoryName(log), "moved.log"));
+            Assert.Contains("Could not load log file.", StatusAfterOpening(session, "Could not load"));
+            File.Move(Path.Combine(Path.GetDirectoryName(log), "moved.log"), log);
             using (var form = new FormMain(new[] { session }))
             {
                 form.Show();
                 Assert.True(PumpUntil(() => FindControls<LogView>(form).Any(v => v.Count == 1)));
             }
         }
-    
+
         [Fact]
         public void FolderArgumentListsItsLogsAndSubfolders()
         {
