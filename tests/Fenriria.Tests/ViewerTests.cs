@@ -141,6 +141,17 @@ namespace Fenriria.Tests
                 Assert.True(PumpUntil(() => list.Items.Count == 2));
                 Assert.Equal(new[] { "archive", "20240501_Trace.log" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
                 Assert.Equal(1, list.Items[0].ImageIndex);
+
+                var filter = FindControls<TextBox>(form).Single(t => t.Name == "textBoxFilter");
+                filter.Text = "trace";
+                Raise(filter, "OnKeyPress", new KeyPressEventArgs('\r'));
+                Assert.Equal(new[] { "20240501_Trace.log" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
+                FindControls<Button>(form).Single(b => b.Name == "buttonClearFilter").PerformClick();
+                File.WriteAllText(Path.Combine(dir, "20240502_Trace.log"), "10:15:30,123;INFO;Main;1;0;42;next day\r\n");
+                Assert.True(PumpUntil(() => list.Items.Count == 3));
+
+                FindControls<Button>(form).Single(b => b.Name == "buttonFolderUp").PerformClick();
+                Assert.True(PumpUntil(() => list.Items.Cast<ListViewItem>().Any(i => i.Text == Path.GetFileName(dir))));
             }
         }
 

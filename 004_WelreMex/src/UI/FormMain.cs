@@ -574,9 +574,9 @@ namespace WelreMex.UI
 		{
 			if (!string.IsNullOrEmpty(m_FileWatcher.Path))
 			{
-				// Going up cuts the path at its last backslash, for example "C:\logs\a" to
-				// "C:\logs". Nothing happens if the path has no backslash.
-				int last = m_FileWatcher.Path.LastIndexOf('\\');
+				// Going up cuts the path at its last directory separator, for example "C:\logs\a" to
+				// "C:\logs". Nothing happens if the path has no separator.
+				int last = m_FileWatcher.Path.LastIndexOf(Path.DirectorySeparatorChar);
 				if (last > -1)
 				{
 					this.ReadFileList(m_FileWatcher.Path.Substring(0, last));
