@@ -23,6 +23,10 @@ namespace Fenriria.Tests
             Assert.Equal('B', back.Dialog);
             var duplicate = (TIOWaWiBCmdMessage)back.Duplicate();
             Assert.Equal(BCmdXml, duplicate.XML);
+            var copy = new TIOWaWiBMsgMessage();
+            back.TransferContent(copy);
+            Assert.Equal("4150123", copy.BarCode);
+            Assert.Contains("BarCode: 4150123; ", TIOMessageCore.ObjectToString(back));
         }
 
         [Fact]
