@@ -90,6 +90,7 @@ namespace Fenriria.Tests
         {
             Load(ViewerTests.WriteLog("20240501_Trace.log", "10:00:00,000;INFO;A;1;0;1;first\n10:00:02,000;INFO;A;1;0;1;third\n"), out var a);
             Load(ViewerTests.WriteLog("20240501_Trace.log", "10:00:01,000;INFO;B;1;0;1;second\n"), out var b);
+            Assert.Equal(new[] { "FATAL", "ERROR", "WARN", "INFO", "DEBUG" }, a.Filter.ColumnFilter.Select(f => f.Name));
             ILogEntrySource merged = new MergedLogParser(new List<ILogEntrySource> { a, b });
             Assert.Equal(new[] { "first", "second", "third" }, merged.GetFilteredEntries((i, n) => { }).Select(e => e.Data.Last()));
 
