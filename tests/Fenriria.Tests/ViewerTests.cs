@@ -294,5 +294,35 @@ namespace Fenriria.Tests
                 Assert.True(history.Single(f => f.Text == "failed").Pinned);
             }
         }
+    
+        [Fact]
+        public void RemoteShareThatCannotBeReachedSaysSo()
+        {
+            var messages = new List<string>();
+            EventHandler answer = (s, e) =>
+            {
+                foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    var host = FindControls<TextBox>(dialog).FirstOrDefault();
+                    if (host != null)
+                        host.Text = "localhost";
+                    else
+                        messages.Add((string)dialog.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(dialog));
+                    FindControls<Button>(dialog).First(b => b.Text == "OK").PerformClick();
+                }
+            };
+            Application.Idle += answer;
+            try
+            {
+                var log = WriteLog("20240501_Trace.log", "10:15:30,123;INFO;Main;1;0;42;Application started\r\n");
+                using (var form = new FormMain(new[] { Path.GetDirectoryName(log) + Path.DirectorySeparatorChar }))
+                {
+                    form.Show();
+                    FindControls<Button>(form).Single(b => b.Name == "buttonSelectShare").PerformClick();
+                }
+            }
+            finally { Application.Idle -= answer; }
+            Assert.Equal(new[] { "Could not open remote folder." }, messages);
+        }
     }
 }
