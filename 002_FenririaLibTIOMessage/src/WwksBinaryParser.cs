@@ -110,7 +110,7 @@ namespace Fenriria.Lib.TIOMessage
 
                 if ("VarString".Equals(type))
                 {
-                    val = RetrieveVarString(sr, length, dest.Name.Equals("DMsg") || dest.Name.Equals("DCmd") ? 1 : 0);
+                    val = RetrieveVarString(sr, length, IsDMsgOrDCmd(dest) ? 1 : 0);
                 }
 
                 // A list is a count field followed by that many Record children, each parsed with
@@ -203,6 +203,14 @@ namespace Fenriria.Lib.TIOMessage
                     elem.RemoveAttribute("Buffer");
                 }
             }
+        }
+
+        /// <summary>
+        /// DMsg and DCmd count the NUL terminator of their VarStrings; writer and reader ask here.
+        /// </summary>
+        private static bool IsDMsgOrDCmd(XmlNode message)
+        {
+            return message.Name.Equals("DMsg") || message.Name.Equals("DCmd");
         }
 
         private string RetrieveDate(StringReader sr, int length)
@@ -375,7 +383,7 @@ namespace Fenriria.Lib.TIOMessage
         {
             // For DMsg and DCmd the count includes the NUL terminator; other messages count only
             // the text.
-            bool bIsDMsgOrDCmd = source.Name.Equals("DMsg") || source.Name.Equals("DCmd");
+            bool bIsDMsgOrDCmd = IsDMsgOrDCmd(source);
 
             foreach (XmlElement xmlPath in def.ChildNodes)
             {
