@@ -40,6 +40,20 @@ namespace Fenriria.Tests
         }
 
         [Fact]
+        public void WwksArticleAndCriteriaKeepTheirContent()
+        {
+            var request = Assert.IsType<OutputRequest>(TIOMessage.CreateFromXML("<WWKS Version=\"2.0\" TimeStamp=\"2021-05-05T10:00:00Z\"><OutputRequest Id=\"1\" Source=\"100\" Destination=\"999\"><Details Priority=\"Normal\" OutputDestination=\"1\"/><Criteria ArticleId=\"4711\" Quantity=\"2\"><Label TemplateId=\"7\"/></Criteria></OutputRequest></WWKS>"));
+            var criteria = Assert.IsType<OutputRequest>(TIOMessage.CreateFromXML(request.XML)).Criteria.Single();
+            Assert.Equal("4711", criteria.ArticleId);
+            Assert.Equal("2", criteria.Quantity);
+            Assert.Equal("7", criteria.Label.Single().TemplateId);
+
+            var response = Assert.IsType<InputResponse>(TIOMessage.CreateFromXML("<WWKS Version=\"2.0\" TimeStamp=\"2021-05-05T10:00:00Z\"><InputResponse Id=\"2\" Source=\"999\" Destination=\"100\"><Article Id=\"4150123\" Name=\"Aspirin\" DosageForm=\"Tablet\" PackagingUnit=\"20 St\" MaxSubItemQuantity=\"20\"/></InputResponse></WWKS>"));
+            var article = Assert.IsType<InputResponse>(TIOMessage.CreateFromXML(response.XML)).Article.Single();
+            Assert.Equal(new[] { "4150123", "Aspirin", "Tablet", "20 St", "20" }, new[] { article.Id, article.Name, article.DosageForm, article.PackagingUnit, article.MaxSubItemQuantity });
+        }
+
+        [Fact]
         public void TelegramOfTheDefinitionConvertsToWaWiXmlAndBack()
         {
             var parser = WwksBinaryParser.CreateFromFormat(WwksBinaryFormat.WWKS115Definition);
