@@ -219,13 +219,19 @@ namespace Fenriria.Tests
                 Assert.True(PumpUntil(() => tabs.TabCount == 3 && FindControls<LogView>(tabs.TabPages[2]).Single().Count == 4));
 
                 var combined = FindControls<FormLogView>(tabs.TabPages[2]).Single();
+                var handleInTab = combined.Handle;
                 Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.D));
                 Assert.Equal(2, tabs.TabCount);
                 Assert.True(PumpUntil(() => combined.TopLevel && combined.Visible));
+                Assert.NotEqual(handleInTab, combined.Handle);
                 ((ILogSync)form).Close(combined);
                 ((ILogSync)form).Close(views[0]);
                 Assert.Equal(1, tabs.TabCount);
                 Assert.True(combined.IsDisposed);
+
+                var remaining = (string)tabs.TabPages[0].Tag;
+                Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Q));
+                Assert.Equal(new[] { remaining }, WelreMex.Config.Settings.Default.RecentFiles);
             }
         }
 

@@ -223,13 +223,17 @@ namespace WelreMex.UI
 		/// </summary>
 		private static void DetachLog(FormLogView form)
 		{
-			// HACK: Toggle form visibility to remove FormLogView from TabControl.
+			// HACK: Toggle form visibility to remove FormLogView from TabControl, and toggle
+			//       ShowInTaskbar, whose setter gives the form a new handle, so that Mono shows
+			//       it as a window of its own.
 			//       Might crash if user closes the FormLogView in the meantime!
 			form.Parent = null;
 			form.TopLevel = true;
 			form.Dock = DockStyle.None;
 			form.FormBorderStyle = FormBorderStyle.Sizable;
 			form.Visible = false;
+			form.ShowInTaskbar = false;
+			form.ShowInTaskbar = true;
 
 			CommonThread.Run(() =>
 								{
@@ -661,7 +665,7 @@ namespace WelreMex.UI
 					break;
 
 				case Keys.Q | Keys.Control: // Quit application
-					System.Windows.Forms.Application.Exit();
+					this.Close();
 					break;
 			}
 		}
