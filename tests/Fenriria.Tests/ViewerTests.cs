@@ -236,6 +236,30 @@ namespace Fenriria.Tests
         }
 
         [Fact]
+        public void PrecedingVideosAreLookedUpInTheParentFolderOfTheLog()
+        {
+            var parent = Path.GetDirectoryName(WriteLog("cam1.avi", ""));
+            Directory.CreateDirectory(Path.Combine(parent, "cam2"));
+            File.WriteAllText(Path.Combine(parent, "cam2", "cam2.avi"), "");
+            var path = Path.Combine(Directory.CreateDirectory(Path.Combine(parent, "logs")).FullName, "20240501_Trace.log");
+            File.WriteAllText(path, "08:00:01,000;INFO;Video;2;0;2;Starting video capture C:\\Videos\\cam1.avi\r\n08:00:02,000;INFO;Video;2;0;3;Starting video capture \"C:\\Videos\\cam2.avi\"\r\n"
+                + "08:00:03,000;INFO;Video;2;0;4;Starting video capture C:\\Videos\\cam3.avi\r\n08:00:04,000;ERROR;Robot;4;1;5;Gripper error at slot 12\r\n");
+            using (var form = new FormMain(new[] { path }))
+            {
+                form.Show();
+                var view = FindControls<LogView>(form).Single();
+                Assert.True(PumpUntil(() => view.Count == 4));
+                view.SelectedIndex = 3;
+                Raise(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 10, view.Height - 5, 0));
+                var menu = (ContextMenuStrip)typeof(FormLogView).GetField("contextMenuStripActions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(FindControls<FormLogView>(form).Single());
+                var videos = menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Preceding videos").DropDownItems.Cast<ToolStripItem>().ToList();
+                menu.Close();
+                Assert.Equal(new[] { "cam3.avi", "cam2.avi", "cam1.avi" }, videos.Select(i => i.Text));
+                Assert.Equal(new[] { System.Drawing.Color.Gray, System.Drawing.Color.Green, System.Drawing.Color.Red }, videos.Select(i => i.ForeColor));
+            }
+        }
+
+        [Fact]
         public void TailModeAndTimeFilterLimitTheShownEntries()
         {
             var lines = string.Concat(Enumerable.Range(0, 150).Select(i => $"10:{i / 60:00}:{i % 60:00},000;INFO;Main;1;0;1;entry {i}\r\n"));

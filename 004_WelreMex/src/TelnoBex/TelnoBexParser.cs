@@ -88,7 +88,7 @@ namespace WelreMex.TelnoBex
 
 					// Steps up one folder from the log's directory; videos are looked up relative
 					// to the parent.
-					var dirsep = directory.LastIndexOf('\\');
+					var dirsep = directory.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 					if (dirsep > 0)
 						directory = directory.Substring(0, dirsep);
 

@@ -658,6 +658,7 @@ namespace WelreMex.UI
 			{
 				case Keys.M | Keys.Control:
 					this.MergeFiles();
+					e.Handled = true;
 					break;
 
 				case Keys.D | Keys.Control: // Detach
