@@ -234,7 +234,8 @@ namespace Fenriria.Lib.Common
 		}
 
 		/// <summary>
-		/// Waits in 50 ms slices up to 100 times (about 5 s), then aborts and returns false.
+		/// Waits in 50 ms slices up to 100 times (about 5 s), then aborts and returns false; a thread that
+		/// has already finished returns true at once.
 		/// </summary>
 		public bool SafeWaitFor()
 		{
@@ -246,7 +247,7 @@ namespace Fenriria.Lib.Common
 				try
 				{
 					ulong returnValue;
-					if ( WaitFor( waitFor, out returnValue ) )
+					if ( WaitFor( waitFor, out returnValue ) || Finished )
 					{
 						return true;
 					}

@@ -352,6 +352,7 @@ namespace Fenriria.Lib.TIOMessage
             }
             
             target.SenderAddress = SenderAddress;
+            target.Sender.Name = Sender.Name;
             
             return target;
         }

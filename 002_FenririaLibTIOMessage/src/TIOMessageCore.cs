@@ -103,7 +103,8 @@ namespace Fenriria.Lib.TIOMessage
                 {
                     Stopwatch sw = Stopwatch.StartNew();
 
-                    m_List = new List<TIOMessageSerializeFactory>();
+                    // Filled apart and published whole, so a second thread never sees it half full.
+                    var list = new List<TIOMessageSerializeFactory>();
 
                     foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
                     {
@@ -145,7 +146,7 @@ namespace Fenriria.Lib.TIOMessage
                                             TIOMessageSerializeFactory factory = new TIOMessageSerializeFactory();
                                             factory.m_Key = key;
                                             factory.Type = type;
-                                            m_List.Add(factory);
+                                            list.Add(factory);
 
                                         }
                                         catch (Exception ex)
@@ -164,7 +165,8 @@ namespace Fenriria.Lib.TIOMessage
                         }
                     }
                     sw.Stop();
-                    Log.Hint(null, "{0} TIOMessage classes found in {1} msec", m_List.Count, sw.ElapsedMilliseconds);
+                    Log.Hint(null, "{0} TIOMessage classes found in {1} msec", list.Count, sw.ElapsedMilliseconds);
+                    m_List = list;
                 }
 
                 return m_List;
@@ -422,8 +424,8 @@ namespace Fenriria.Lib.TIOMessage
         }
 
         /// <summary>
-        /// Overwrites OmitXmlDeclaration and NewLineHandling on the given settings object itself,
-        /// including the shared static ones.
+        /// Sets OmitXmlDeclaration and NewLineHandling on a copy of the given settings, so the shared
+        /// static ones stay as they are.
         /// </summary>
         public virtual string Serialize(XmlWriterSettings xmlWriterSetting = null)
         {
@@ -433,6 +435,7 @@ namespace Fenriria.Lib.TIOMessage
             {
                 xmlWriterSetting = XmlWriterSettings;
             }
+            xmlWriterSetting = xmlWriterSetting.Clone();
 
             xmlWriterSetting.OmitXmlDeclaration = TIOMessageSerialize.RemoveEncoding;
             xmlWriterSetting.NewLineHandling = NewLineHandling.Entitize;

@@ -14,15 +14,13 @@ namespace Fenriria.Observables
         }
         public IDisposable Subscribe(IObserver<TOut> observer)
         {
-            // Only OnNext is forwarded, so completion and errors from the source never reach the
-            // observer.
             return _observable.Subscribe(new DelegateObserver<TIn>(v =>
             {
                 // The map runs once per subscriber for each notification, so side effects in it
                 // repeat per subscriber.
                 var mapped = _map(v);
                 observer.OnNext(mapped);
-            }));
+            }, observer.OnCompleted, observer.OnError));
         }
     }
 }

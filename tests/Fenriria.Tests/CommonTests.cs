@@ -29,7 +29,7 @@ namespace Fenriria.Tests
         }
 
         [Fact]
-        public void WaitForRightAfterStartWaitsForTheWorker()
+        public void WaitForRightAfterStartWaitsForTheWorkerAndSafeWaitForSeesItDone()
         {
             for (int i = 0; i < 20; i++)
             {
@@ -37,6 +37,7 @@ namespace Fenriria.Tests
                 worker.Start();
                 worker.WaitFor(5000);
                 Assert.True(worker.Finished);
+                Assert.True(worker.SafeWaitFor());
             }
         }
 

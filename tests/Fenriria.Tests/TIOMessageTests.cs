@@ -122,6 +122,12 @@ namespace Fenriria.Tests
             Assert.Equal("R1", cmd1.Data.Reserve);
             Assert.True(cmd1.Data.CallWaWi);
 
+            slots.Text = "S\r\n21\r\n5\r\n";
+            Assert.Equal(TIOSlotCmdCommand.scCmd21, slots.Command);
+            var cmd21 = new TIOSlotCmd21(TIOSlotCmdCommand.scCmd21, TIOSlotCmdCommand.scCmdNone) { Text = "SLOT\r\n21\r\n5\r\n3\r\n" };
+            Assert.Equal(3, (int)cmd21.SlotFree);
+            Assert.EndsWith("\r\n3\r\n", cmd21.Text);
+
             slots.Cmd35.Msg = new System.Collections.Generic.List<string> { "line1", "line2", "line3" };
             var cmd35 = new TIOSlotCmd35(TIOSlotCmdCommand.scCmd35, TIOSlotCmdCommand.scCmdNone) { Text = slots.Cmd35.Text };
             Assert.Equal(new[] { "line1", "line2", "line3" }, cmd35.Msg);
@@ -144,6 +150,34 @@ namespace Fenriria.Tests
             var levels = new EnumConverter<TIOSlotCmdCommand>("sc");
             Assert.Equal("Cmd35", levels.ToString(TIOSlotCmdCommand.scCmd35));
             Assert.Equal(TIOSlotCmdCommand.scCmd35, levels.ToEnum("cmd35"));
+
+            var errors = new System.Collections.Generic.List<string>();
+            Fenriria.Lib.Common.Log.OnError = (sender, text) => errors.Add(text);
+            try
+            {
+                Assert.Equal(Door.In, new EnumConverter<Door>(AutoDetection.Yes).ToEnum("in"));
+                Assert.Equal(Door.Input, new EnumConverter<Door>(AutoDetection.Yes).ToEnum("put"));
+                Assert.Equal(Door.Input, new EnumConverter<Door>().ToEnum("Window"));
+            }
+            finally { Fenriria.Lib.Common.Log.RemoveHandler(); }
+            Assert.Equal(new[] { "Window is no member of Door" }, errors);
+        }
+
+        private enum Door { Input, In }
+
+        [Fact]
+        public void MessagesReadOnSeveralThreadsAtFirstUseAllFindTheirClass()
+        {
+            var list = typeof(TIOMessageSerializeFactory).GetField("m_List", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            for (int round = 0; round < 5; round++)
+            {
+                list.SetValue(null, null);
+                var types = new System.Collections.Concurrent.ConcurrentBag<System.Type>();
+                var threads = Enumerable.Range(0, 4).Select(i => new System.Threading.Thread(() => { try { types.Add(TIOMessage.CreateFromXML(BCmdXml).GetType()); } catch (System.Exception ex) { types.Add(ex.GetType()); } })).ToList();
+                threads.ForEach(t => t.Start());
+                threads.ForEach(t => t.Join());
+                Assert.All(types, t => Assert.Equal(typeof(TIOWaWiBCmdMessage), t));
+            }
         }
     }
 }

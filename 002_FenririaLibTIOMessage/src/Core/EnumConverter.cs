@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Fenriria.Lib.Common;
 
 namespace Fenriria.Lib.TIOMessage.Core
 {
@@ -49,11 +50,10 @@ namespace Fenriria.Lib.TIOMessage.Core
 
         string RemovePrefix(string value)
         {
-            if (!string.IsNullOrEmpty(m_Prefix))
+            if (!string.IsNullOrEmpty(m_Prefix) && value.StartsWith(m_Prefix))
             {
-                // Removes as many leading characters as the prefix is long without checking that
-                // they match it. A member name shorter than the prefix throws
-                // ArgumentOutOfRangeException.
+                // Only a name that starts with the prefix loses it; an undefined number or a
+                // combination of flags is kept as it is.
                 value = value.Remove(0, m_Prefix.Length);
             }
 
@@ -110,11 +110,13 @@ namespace Fenriria.Lib.TIOMessage.Core
                     this.m_Values = (T[])Enum.GetValues(typeof(T));
                 }
                 value = value.ToLower();
-                for (int i = 0; i < this.m_Names.Count; i++)
+                // A member of exactly that name wins; else the first declared member that contains
+                // the text. An empty text matches none.
+                int exact = this.m_Names.IndexOf(value);
+                if (exact >= 0)
+                    result = this.m_Values[exact];
+                for (int i = 0; i < this.m_Names.Count && result == null && value != ""; i++)
                 {
-                    // This is a substring match and the first declared member wins. An empty input
-                    // matches the first member, and "in" would match a member named "Input" if it
-                    // comes before one named "In".
                     if (this.m_Names[i].Contains(value))
                     {
                         result = this.m_Values[i];
@@ -127,15 +129,15 @@ namespace Fenriria.Lib.TIOMessage.Core
                 value = AddPrefix(value);
                 try
                 {
-                    // Parse failures are swallowed, so an unknown name returns default(T), which
-                    // is the member with value 0 and cannot be told apart from a real match of
-                    // that member.
                     result = (T)Enum.Parse(typeof(T), value, m_IgnoreCase);
                 }
                 catch (Exception e)
                 {
                 }
             }
+            // A text that names no member gives default(T), the member with value 0, and is logged.
+            if (result == null)
+                Log.Error(this, "{0} is no member of {1}", value, typeof(T).Name);
 
             return result.GetValueOrDefault();
         }

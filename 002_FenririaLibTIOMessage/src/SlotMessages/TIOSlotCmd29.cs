@@ -34,7 +34,7 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
         {
             // Each field ends with CRLF except the last; Comment is appended without a trailing
             // line break.
-            string text = base.GetText() + OrderNumber.ToString() + "\r\n";
+            string text = base.GetText() + OrderNumber + "\r\n";
             text += CmdOrderNumberActionToStr(Action) + "\r\n" + CmdStateToStr(State) + "\r\n" + Comment;
             return text;
         }

@@ -120,10 +120,8 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
         {
             if (m_Values.Count > index)
             {
-                // Substring(0, 4) throws ArgumentOutOfRangeException when the first line is
-                // shorter than four characters.
-                var v = m_Values[index].ToUpper().Substring(0, 4);
-                return "SLOT".Equals(v);
+                // A first line shorter than four characters is no slot message.
+                return m_Values[index].ToUpper().StartsWith("SLOT", StringComparison.Ordinal);
             }
 
             return false;
@@ -202,9 +200,9 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
         {
             var result = TIOSlotCmdSlotFree.scsfNone;
             var convResult = ConvertInteger(index, slotErrorConvert, slotErrorMissing);
-            // Only 0 and 1 are accepted, so a value outside that range leaves scsfNone and records
-            // the convert error.
-            if (convResult >= 0 && convResult <= 1)
+            // 0 to 3 are accepted, as the SlotFree fields list them, so a value outside that range
+            // leaves scsfNone and records the convert error.
+            if (convResult >= 0 && convResult <= 3)
             {
                 result = (TIOSlotCmdSlotFree)convResult;
             }
@@ -630,8 +628,7 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
     public class TIOSlotCmdData : TIOSlotMessage
     {
         /// <summary>
-        /// Derived SetText overrides append to this list on every parse, so repeated parses
-        /// accumulate entries.
+        /// Cleared on every parse; derived SetText overrides append their codes after the barcode.
         /// </summary>
         protected List<string> m_ScanCodes = new List<string>();
         private int m_ScanCodeIndex = -1;
@@ -719,6 +716,7 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
             Depth = ConvertInteger(6, TIOSlotCmdError.sceDepth, TIOSlotCmdError.sceDepthMissing);
             OrderNumber = ConvertString(7, TIOSlotCmdError.sceOrderNumber, TIOSlotCmdError.sceOrderNumberMissing); ;
             // The telegram barcode is always the first scan code, even when it is empty.
+            this.ScanCodes.Clear();
             this.ScanCodes.Add(BarCode);
         }
 
