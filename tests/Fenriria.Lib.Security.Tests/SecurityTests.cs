@@ -78,15 +78,22 @@ namespace Fenriria.Lib.Security.Tests
         {
             var dir = Directory.CreateTempSubdirectory().FullName;
             var pfx = Path.Combine(dir, "root.pfx");
-            File.WriteAllBytes(pfx, _pki.Root.Export(X509ContentType.Pfx));
+            File.WriteAllBytes(pfx, _pki.Root.Export(X509ContentType.Pfx, "secret"));
             var bundleFile = Path.Combine(dir, "bundle.zip");
             using (var creator = new CertificateBundleCreator())
             {
                 Assert.Equal("No valid certificates found in CRYPT_STRING_NOCHAIN.", Assert.Throws<InvalidOperationException>(() => creator.Save(bundleFile)).Message);
-                creator.AddCertificate(pfx);
+                creator.AddCertificate(pfx, "secret");
                 creator.Save(bundleFile);
             }
-            using (var bundle = new CertificateBundle(bundleFile))
+            // The key in the bundle keeps its password, and a bundle that cannot be read leaves no files.
+            var temp = Directory.CreateTempSubdirectory().FullName;
+            var tmpdir = Environment.GetEnvironmentVariable("TMPDIR");
+            Environment.SetEnvironmentVariable("TMPDIR", temp);
+            try { Assert.ThrowsAny<System.Security.Cryptography.CryptographicException>(() => new CertificateBundle(bundleFile)); }
+            finally { Environment.SetEnvironmentVariable("TMPDIR", tmpdir); }
+            Assert.Empty(Directory.GetFileSystemEntries(temp));
+            using (var bundle = new CertificateBundle(bundleFile, "secret"))
             {
                 var certificate = Assert.Single(bundle.Certificates);
                 Assert.Equal(_pki.Root.Thumbprint, certificate.Thumbprint);

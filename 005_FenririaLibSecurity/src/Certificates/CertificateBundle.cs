@@ -35,7 +35,8 @@ namespace Fenriria.Lib.Security.Certificates
 
         X509Certificate2 _fenririaRootCa;
 
-        public CertificateBundle(string certificateBundleFilePath)
+        /// <param name="pfxPassword">the password of the bundled pfx files: the one that they had when they were added</param>
+        public CertificateBundle(string certificateBundleFilePath, string pfxPassword = null)
         {
             if (string.IsNullOrEmpty(certificateBundleFilePath))
             {
@@ -44,9 +45,19 @@ namespace Fenriria.Lib.Security.Certificates
 
             _certificateBundleFilePath = certificateBundleFilePath;
             this.Debug($"Opening certificate bundle file '{_certificateBundleFilePath}'.");
-            ZipFile.ExtractToDirectory(_certificateBundleFilePath, _tempDir.FullPath);
-            VerifyBundleContent();
-            LoadBundleContent();
+            try
+            {
+                ZipFile.ExtractToDirectory(_certificateBundleFilePath, _tempDir.FullPath);
+                VerifyBundleContent();
+                LoadBundleContent(pfxPassword ?? string.Empty);
+            }
+            catch
+            {
+                // A bundle that cannot be read leaves neither its extracted files nor loaded
+                // certificates behind.
+                Dispose();
+                throw;
+            }
         }
 
         public void Install()
@@ -62,15 +73,15 @@ namespace Fenriria.Lib.Security.Certificates
         {
             foreach (var certificate in Certificates)
             {
-                certificate.Dispose();
+                certificate?.Dispose();
             }
             foreach (var ca in CertificateAuthorities)
             {
-                ca.Dispose();
+                ca?.Dispose();
             }
             foreach (var crl in CertificateRevocationLists)
             {
-                crl.Dispose();
+                crl?.Dispose();
             }
             _tempDir.Dispose();
             _fenririaRootCa?.Dispose();
@@ -105,7 +116,7 @@ namespace Fenriria.Lib.Security.Certificates
             }
         }
 
-        private void LoadBundleContent()
+        private void LoadBundleContent(string pfxPassword)
         {
             var dir = Directory.GetDirectories(_tempDir.FullPath).FirstOrDefault();
             if (string.IsNullOrEmpty(dir))
@@ -123,7 +134,7 @@ namespace Fenriria.Lib.Security.Certificates
                 Certificates = new X509Certificate2[pfxFiles.Length];
                 for (int i = 0; i < pfxFiles.Length; i++)
                 {
-                    Certificates[i] = new X509Certificate2(pfxFiles[i], string.Empty, X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.PersistKeySet);
+                    Certificates[i] = new X509Certificate2(pfxFiles[i], pfxPassword, X509KeyStorageFlags.MachineKeySet | X509KeyStorageFlags.PersistKeySet);
                 }
             }
 

@@ -52,7 +52,7 @@ namespace Fenriria.Lib.Security.Certificates
             }
 
             ExtractCasAndCrls(cert);
-            ExportPfx(cert);
+            ExportPfx(cert, pfxPassword);
         }
 
         public void Save(string certificateBundleFilePath)
@@ -194,7 +194,7 @@ namespace Fenriria.Lib.Security.Certificates
             }
         }
 
-        private void ExportPfx(X509Certificate2 certificate)
+        private void ExportPfx(X509Certificate2 certificate, string pfxPassword)
         {
             if (certificate == null)
             {
@@ -206,9 +206,10 @@ namespace Fenriria.Lib.Security.Certificates
 
             this.Debug($"Exporting pfx '{fileName}'.");
 
+            // The private key keeps the password that the given pfx file had.
             using (var fileStream = File.Create(pdfPath))
             {
-                var bytes = certificate.Export(X509ContentType.Pfx);
+                var bytes = certificate.Export(X509ContentType.Pfx, pfxPassword);
                 fileStream.Write(bytes, 0, bytes.Length);
             }
         }

@@ -66,7 +66,8 @@ namespace Fenriria.Lib.Security.Certificates
 
             this.Info("Opening CRL file '" + crlFilePath + "'.");
             if (!Crypt32.CryptQueryObject(Crypt32.CERT_QUERY_OBJECT_FILE, crlFilePath,
-                                          Crypt32.CERT_QUERY_CONTENT_FLAG_CRL, 4u, 0u,
+                                          Crypt32.CERT_QUERY_CONTENT_FLAG_CRL,
+                                          Crypt32.CERT_QUERY_FORMAT_FLAG_BINARY | Crypt32.CERT_QUERY_FORMAT_FLAG_BASE64_ENCODED, 0u,
                                           IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero,
                                           ref _pCrlContext))
             {

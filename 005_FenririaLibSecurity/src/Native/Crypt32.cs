@@ -84,6 +84,7 @@ namespace Fenriria.Lib.Security.Native {
         public const UInt32 X509_ASN_ENCODING = 0x00000001;
         public const UInt32 CERT_QUERY_OBJECT_FILE = 0x00000001;
         public const UInt32 CERT_QUERY_CONTENT_FLAG_CRL = 0x00000008;
+        public const UInt32 CERT_QUERY_FORMAT_FLAG_BINARY = 0x00000002;
         public const UInt32 CERT_QUERY_FORMAT_FLAG_BASE64_ENCODED = 0x00000004;
         public const string szOID_CRL_NUMBER = "2.5.29.20";
         public const UInt32 CERT_X500_NAME_STR = 3;
