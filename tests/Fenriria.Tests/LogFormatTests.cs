@@ -78,6 +78,17 @@ namespace Fenriria.Tests
         }
 
         [Fact]
+        public void LinesOfUnusualShapeKeepTheirColumns()
+        {
+            var apache = Load("error.log", "[Wed Jun 11 15:15:51.399859 2025] [mpm_prefork:notice] [pid 5714] SIGHUP received.  Attempting to restart\n").Single();
+            Assert.Equal(new[] { "mpm_prefork", "notice", "5714", "", "SIGHUP received.  Attempting to restart" }, apache.Data);
+            Assert.Equal(new[] { "A", "hello" }, Load("20240501.log", "10:00:00,000;A;hello\n").Single().Data);
+            Assert.Equal("next", Load("20240501.log", "Robot log\n------------------\n\n[10:00:00,123 ] no module\ncontinued\n[10:00:01,000 ] Robot: [E] next\n").Single().Data.Last());
+            Load(ViewerTests.WriteLog("WKAnlage_20240501.ein", "00:00:00,000 Barcode; Pzn; Lot No\n10:00:00,000 4150123;123;L1\n"), out var wk);
+            Assert.Equal(new[] { "Time", "Barcode", "Pzn", "Lot No" }, wk.Context.Columns);
+        }
+
+        [Fact]
         public void SelectEinSplitsTheParenthesesIntoBayShelfAndSlot()
         {
             var entry = Load("20240501.ein", "10:00:00,000 Barcode: 4150123 Pzn: 1234567 Lot: L1 Expiry: 2025-12 (1,2,3) Leave: 1234567890123456789012 Enter: 1234567890123456789012 stored\n").Single();

@@ -99,7 +99,7 @@ namespace Fenriria.Tests
         public void SessionAndCsvExportAreSavedAndTheSessionOpensWithItsFilter()
         {
             WelreMex.Config.Settings.Default.LogSettings?.Clear();
-            var log = WriteLog("20240501_Trace.log", "13:00:00,000;INFO;Main;1;0;42;session started\r\n13:00:01,000;ERROR;Main;1;0;42;session failed\r\n");
+            var log = WriteLog("20240501_Trace.log", "13:00:00,000;INFO;Main;1;0;42;session started\r\n13:00:01,000;ERROR;Main;1;0;42;failed\r\nstep2\r\n");
             var session = Path.Combine(Path.GetDirectoryName(log), "view.lvs");
             var csv = Path.Combine(Path.GetDirectoryName(log), "shown.csv");
             using (var form = new FormMain(new[] { log }))
@@ -115,10 +115,19 @@ namespace Fenriria.Tests
                 SaveAs(session, () => FindControls<Button>(form).Single(b => b.Name == "buttonSaveSession").PerformClick());
                 SaveAs(csv, () => Raise(combo, "OnKeyPress", new KeyPressEventArgs('\x13')));
             }
-            Assert.Equal(new[] { "Time;LogLevel;Module;ThreadID;ParentID;Id;Text", "\"13:00:01,000\";ERROR;Main;1;0;42;\"session failed\"" }, File.ReadAllLines(csv));
+            Assert.Equal("Time;LogLevel;Module;ThreadID;ParentID;Id;Text\n\"13:00:01,000\";ERROR;Main;1;0;42;\"failed\r\nstep2\"\n", File.ReadAllText(csv));
 
             File.Move(log, Path.Combine(Path.GetDirectoryName(log), "moved.log"));
             Assert.Contains("Could not load log file.", StatusAfterOpening(session, "Could not load"));
+            // The view without a log takes a typed filter and a dropped log file.
+            using (var form = new FormMain(new[] { session }))
+            {
+                form.Show();
+                var view = FindControls<LogView>(form).Single();
+                FindControls<ComboBox>(form).Single(c => c.Name == "comboBoxFilter").Text = "started";
+                Raise(view, "OnDragDrop", new DragEventArgs(new DataObject(new List<string> { Path.Combine(Path.GetDirectoryName(log), "moved.log") }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                Assert.True(PumpUntil(() => view.Count > 0));
+            }
             File.Move(Path.Combine(Path.GetDirectoryName(log), "moved.log"), log);
             using (var form = new FormMain(new[] { session }))
             {
@@ -171,6 +180,68 @@ namespace Fenriria.Tests
         }
     
         [Fact]
+        public void KeysOnAViewWithoutEntriesDoNothing()
+        {
+            using (var view = new LogView())
+            {
+                Raise(view, "OnKeyDown", new KeyEventArgs(Keys.ControlKey));
+                var processCmdKey = typeof(LogView).GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                foreach (var key in new[] { Keys.End, Keys.Control | Keys.End, Keys.Control | Keys.C })
+                    Assert.True((bool)processCmdKey.Invoke(view, new object[] { new Message(), key }));
+                Assert.Equal(-1, view.Count);
+            }
+        }
+
+        [Fact]
+        public void TimeFilterFollowsARangeThatMovedAndScrollsOnlyWithinOne()
+        {
+            var day = new DateTime(2024, 5, 1);
+            var filter = new TimeFilter { Minimum = day, Maximum = day.AddDays(1).AddMilliseconds(-1) };
+            filter.Start = day.AddHours(1);
+            filter.End = day.AddHours(2);
+            filter.Minimum = day.AddDays(2);
+            filter.Maximum = day.AddDays(3).AddMilliseconds(-1);
+            Assert.True(filter.Start <= filter.End);
+            Assert.Equal(day.AddDays(3).AddMilliseconds(-1), filter.End);
+
+            var empty = new TimeFilter();
+            empty.ScrollTime(false, -1);
+            empty.ScrollTime(true, 1);
+            Assert.Equal(DateTime.MaxValue, empty.End);
+        }
+
+        [Fact]
+        public void AnalysisShowsObjectsWithIndexersAndClearsTheAttributesOfTheLastEntry()
+        {
+            using (var form = new Form())
+            {
+                var analyzer = new ObjectAnalyzer { Parent = form, Dock = DockStyle.Fill };
+                form.Show();
+                analyzer.Subject = new System.Collections.ArrayList { "x" };
+                Assert.Contains("SyncRoot", FindControls<TreeView>(analyzer).Single().Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                var grid = FindControls<DataGridView>(analyzer).Single();
+                var first = new System.Xml.XmlDocument();
+                first.LoadXml("<a x=\"1\" y=\"2\"/>");
+                analyzer.Subject = first;
+                Assert.Equal(2, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+                var second = new System.Xml.XmlDocument();
+                second.LoadXml("<?xml version=\"1.0\"?><b/>");
+                analyzer.Subject = second;
+                Assert.Equal(0, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+            }
+        }
+
+        [Fact]
+        public void JsonFoldsEveryTopLevelObject()
+        {
+            Fenriria.Lib.Common.CommonThread.OnInvokeOnMainThread = d => d.DynamicInvoke();
+            var manager = ICSharpCode.AvalonEdit.Folding.FoldingManager.Install(null);
+            new JsonFoldingStrategy().UpdateFoldings(manager, new ICSharpCode.AvalonEdit.Document.TextDocument { Text = "[{\"a\":1},{\"b\":{\"c\":2}}]" });
+            Assert.True(PumpUntil(() => manager.Foldings.Count == 3));
+        }
+
+        [Fact]
         public void LargeFileDialogCancelStopsLoading()
         {
             var path = WriteLog("20240502_Trace.log", "");
@@ -195,20 +266,31 @@ namespace Fenriria.Tests
             finally { Application.Idle -= cancel; }
         }
     
-        [Fact]
-        public void TabsOfAFolderAreSyncedCombinedDetachedAndClosed()
+        /// <summary>
+        /// Writes a Trace and a Robot log of one day into one folder, starts the form with the first
+        /// and opens the second from the file list; returns the tabs, once both logs are shown.
+        /// </summary>
+        private static TabControl ShowTraceAndRobotLogs(out FormMain form)
         {
             var first = WriteLog("20240501_Trace.log", "10:00:00,000;INFO;A;1;0;1;a1\r\n10:00:05,000;INFO;A;1;0;1;a2\r\n");
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(first), "20240501_Robot.log"), "10:00:01,000;INFO;B;1;0;1;b1\r\n10:00:06,000;INFO;B;1;0;1;b2\r\n");
-            using (var form = new FormMain(new[] { first }))
+            var shown = form = new FormMain(new[] { first });
+            form.Show();
+            var tabs = FindControls<TabControl>(form).Single(t => t.Name == "tabControlLogViews");
+            var files = FindControls<ListView>(form).Single();
+            Assert.True(PumpUntil(() => files.Items.Count == 2));
+            files.Items.Cast<ListViewItem>().Single(i => i.Text == "20240501_Robot.log").Selected = true;
+            Raise(files, "OnDoubleClick", EventArgs.Empty);
+            Assert.True(PumpUntil(() => tabs.TabCount == 2 && FindControls<LogView>(shown).All(v => v.Count == 2)));
+            return tabs;
+        }
+
+        [Fact]
+        public void TabsOfAFolderAreSyncedCombinedDetachedAndClosed()
+        {
+            var tabs = ShowTraceAndRobotLogs(out var form);
+            using (form)
             {
-                form.Show();
-                var tabs = FindControls<TabControl>(form).Single(t => t.Name == "tabControlLogViews");
-                var files = FindControls<ListView>(form).Single();
-                Assert.True(PumpUntil(() => files.Items.Count == 2));
-                files.Items.Cast<ListViewItem>().Single(i => i.Text == "20240501_Robot.log").Selected = true;
-                Raise(files, "OnDoubleClick", EventArgs.Empty);
-                Assert.True(PumpUntil(() => tabs.TabCount == 2 && FindControls<LogView>(form).All(v => v.Count == 2)));
 
                 FindControls<CheckBox>(form).Single(c => c.Name == "checkBoxSyncTimeStamps").Checked = true;
                 var views = FindControls<FormLogView>(form).ToList();
@@ -232,6 +314,23 @@ namespace Fenriria.Tests
                 var remaining = (string)tabs.TabPages[0].Tag;
                 Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Q));
                 Assert.Equal(new[] { remaining }, WelreMex.Config.Settings.Default.RecentFiles);
+            }
+        }
+
+        [Fact]
+        public void RightClickOnALogTabClosesItAndItsCombinedViewWhereverThatTabIs()
+        {
+            var tabs = ShowTraceAndRobotLogs(out var form);
+            using (form)
+            {
+                Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.M));
+                Assert.True(PumpUntil(() => tabs.TabCount == 3));
+
+                typeof(FormMain).GetMethod("SwapTabPages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { tabs.TabPages[2], tabs.TabPages[0] });
+                Assert.Equal("20240501_Trace.log", tabs.TabPages[2].Text);
+                var rect = tabs.GetTabRect(2);
+                Raise(tabs, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, rect.X + 2, rect.Y + 2, 0));
+                Assert.Equal(new[] { "20240501_Robot.log" }, tabs.TabPages.Cast<TabPage>().Select(t => t.Text));
             }
         }
 

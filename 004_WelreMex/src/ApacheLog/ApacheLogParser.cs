@@ -84,18 +84,24 @@ namespace WelreMex.ApacheLog
                               idxStart = idxEnd + 3;
                           }
                           idxEnd = line.IndexOf(":", idxStart);
-                          if (idxEnd > 0)
+                          int pidEnd = line.IndexOf("] ", idxStart);
+                          if (idxEnd > 0 && (pidEnd < 0 || idxEnd < pidEnd))
                           {
                               // Skips the four characters of "pid " before the process id.
                               entry.Data.Add(line.Substring(idxStart + 4, idxEnd - idxStart - 4));
                               idxStart = idxEnd + 1;
                           }
+                          else if (pidEnd > 0)
+                          {
+                              // "[pid 5714] text" has no tid: the pid ends at "] ", before any colon
+                              // of the text, and the tid read below is the empty text before "] ".
+                              entry.Data.Add(line.Substring(idxStart + 4, pidEnd - idxStart - 4));
+                              idxStart = pidEnd - 4;
+                          }
                           idxEnd = line.IndexOf("] ", idxStart);
                           if (idxEnd > 0)
                           {
-                              // Skips the four characters of "tid " before the thread id. With no
-                              // tid, the columns shift and the text can be split at the wrong
-                              // place.
+                              // Skips the four characters of "tid " before the thread id.
                               entry.Data.Add(line.Substring(idxStart + 4, idxEnd - idxStart - 4));
                               idxStart = idxEnd + 2;
                           }

@@ -110,16 +110,16 @@ namespace WelreMex.Common
 
         /// <summary>
         /// After one filter matches 10000 times the order is re-sorted by hit count, most frequent
-        /// first, and counting stops for good.
+        /// first, and counting stops for good. Several threads may count at once.
         /// </summary>
         private void StepColFilterBoost(int index)
         {
-            if (m_ColFilterStats != null)
+            var stats = m_ColFilterStats;
+            if (stats != null)
             {
-                m_ColFilterStats[index]++;
-                if (m_ColFilterStats[index] >= 10000)
+                if (System.Threading.Interlocked.Increment(ref stats[index]) >= 10000)
                 {
-                    m_ColFilterBoost = (from t in m_ColFilterStats.Zip(Enumerable.Range(0, m_ColFilterStats.Length), (std, i) => new Tuple<int, int>(std, i)).OrderByDescending(t => t.Item1) select t.Item2).ToArray();
+                    m_ColFilterBoost = (from t in stats.Zip(Enumerable.Range(0, stats.Length), (std, i) => new Tuple<int, int>(std, i)).OrderByDescending(t => t.Item1) select t.Item2).ToArray();
                     m_ColFilterStats = null;
                 }
             }

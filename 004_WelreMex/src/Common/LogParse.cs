@@ -103,8 +103,10 @@ namespace WelreMex.Common
                         }
                         break;
                 }
-            // With no split the whole string is returned, even if it is empty.
-            list.Add((_iStart == 0) ? s : s.Substring(_iStart, s.Length - _iStart));
+            // With no split the whole string is returned, even if it is empty; an empty last piece,
+            // as after a trailing separator, is skipped like the others.
+            if (_iStart == 0 || _iStart < s.Length)
+                list.Add((_iStart == 0) ? s : s.Substring(_iStart, s.Length - _iStart));
             return list;
         }
 

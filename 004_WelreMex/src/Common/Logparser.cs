@@ -155,11 +155,12 @@ namespace WelreMex.Common
         List<LogEntry> ILogEntrySource.GetFilteredEntries(Action<int, int> progress)
         {
             var filteredEntries = new List<LogEntry>();
-            // The list is pre-sized with nulls so each parallel iteration can write its match at
-            // the same index, which keeps the original order without sorting.
-            filteredEntries.AddRange(Enumerable.Repeat((LogEntry)null, m_Entries.Count)); // This fills the need to have as many empty items inserted into the list as there are m_Entries.
             lock (m_Entries)
             {
+                // The list is pre-sized with nulls so each parallel iteration can write its match at
+                // the same index, which keeps the original order without sorting. It is sized under
+                // the lock, so entries added meanwhile cannot outgrow it.
+                filteredEntries.AddRange(Enumerable.Repeat((LogEntry)null, m_Entries.Count)); // This fills the need to have as many empty items inserted into the list as there are m_Entries.
                 int cnt = 0;
                 // define a local function to check a log entry for filtering in a parallel for statement. Result is stored at the
                 // particular location with the result list.

@@ -26,13 +26,15 @@ namespace WelreMex.Common
             get
             {
                 // Returns the smallest current time stamp, meaning the slowest loading source;
-                // with no sources it stays at DateTime.MaxValue.
+                // with no sources it stays at DateTime.MaxValue. Read under the lock that the
+                // refresh of the filtered entries holds.
                 var minTime = DateTime.MaxValue;
-                foreach (var source in m_LogEntries)
-                {
-                    if (minTime > source.Key.CurrentTimeStamp)
-                        minTime = source.Key.CurrentTimeStamp;
-                }
+                lock (m_LogEntries)
+                    foreach (var source in m_LogEntries)
+                    {
+                        if (minTime > source.Key.CurrentTimeStamp)
+                            minTime = source.Key.CurrentTimeStamp;
+                    }
                 return minTime;
             }
         }
@@ -263,7 +265,7 @@ namespace WelreMex.Common
         {
             // Calculate SHA1 hash for all contained time stamps of this merged log entry source. Because a merged source does not exist but uses
             // the preexisting ones their hash cannot be used.
-            var sha1 = new System.Security.Cryptography.SHA1Cng();
+            using var sha1 = new System.Security.Cryptography.SHA1Cng();
             using (var stream = new System.IO.MemoryStream())
             {
                 using (var writer = new System.IO.StreamWriter(stream))

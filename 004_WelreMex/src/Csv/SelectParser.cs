@@ -36,10 +36,11 @@ namespace WelreMex.Csv
                 {
                     List<string> cols = new List<string>() { "Time"};
                     // The header's own time placeholder token is dropped because "Time" is already
-                    // the first column.
-                    foreach (var s in header[0].Split(new char[] { ' ', ';' })) // "<Time>; <Barcode>; <Pzn>; <Lot No;> <Expiry Date>; <Bucht>; <Fach>; <Pos>; <Ungeändert>; <Status>; <Behälter geometrie>; <Info>; <Produkt Info>"
-                        if (s != "00:00:00,000")
-                            cols.Add(s);
+                    // the first column. The names are split as the rows are, on ';' after the
+                    // first space only, and trimmed.
+                    foreach (var s in header[0].Substring(header[0].IndexOf(' ') + 1).Split(';')) // "<Time>; <Barcode>; <Pzn>; <Lot No;> <Expiry Date>; <Bucht>; <Fach>; <Pos>; <Ungeändert>; <Status>; <Behälter geometrie>; <Info>; <Produkt Info>"
+                        if (s.Trim() != "00:00:00,000")
+                            cols.Add(s.Trim());
                     columns = cols.ToArray();
                 }
             }
@@ -51,9 +52,9 @@ namespace WelreMex.Csv
                 else
                 {
                     List<string> cols = new List<string>() { "Time" };
-                    foreach (var s in header[0].Split(new char[] { ' ', ';' })) // "<Time>; <Barcode>; <Pzn>; <Lot No;> <Expiry Date>; <Bucht>; <Fach>; <Pos>; <Ungeändert>; <Status>; <Behälter geometrie>; <Info>; <Produkt Info>"
-                        if (s != "00:00:00,000")
-                            cols.Add(s);
+                    foreach (var s in header[0].Substring(header[0].IndexOf(' ') + 1).Split(';')) // "<Time>; <Barcode>; <Pzn>; <Lot No;> <Expiry Date>; <Bucht>; <Fach>; <Pos>; <Ungeändert>; <Status>; <Behälter geometrie>; <Info>; <Produkt Info>"
+                        if (s.Trim() != "00:00:00,000")
+                            cols.Add(s.Trim());
                     columns = cols.ToArray();
                 }
             }
@@ -105,8 +106,8 @@ namespace WelreMex.Csv
 
 
             // Reads one "label: value" pair: skips to the first colon, takes the value up to the
-            // next space and returns the rest. On a missing colon or space it returns an empty
-            // string, so later calls add nothing.
+            // next space and returns the rest. On a missing colon it returns an empty string, so
+            // later calls add nothing; a value that ends the line is taken whole.
             Func<LogEntry, string, bool, string> NextItem = (LogEntry entry, string s, bool prefix) =>
             {
                 var ix = s.IndexOf(":");
@@ -118,7 +119,10 @@ namespace WelreMex.Csv
                 s = s.Substring(ix + 1).Trim();
                 ix = s.IndexOf(" ");
                 if (ix < 0)
+                {
+                    entry.Data.Add(s);
                     return "";
+                }
 
                 entry.Data.Add(s.Substring(0, ix));
                 return s.Substring(ix + 1).Trim();

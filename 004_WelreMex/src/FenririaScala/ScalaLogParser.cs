@@ -42,10 +42,10 @@ internal class ScalaLogParser:LogParser
 
     private void AddToLastEntry(string s)
         {
-        if(m_LastEntry != null)
+        if(m_LastEntry != null && m_LastEntry.Data.Count > 0)
             {
             // Continuation lines are appended to the last field, the message, with CRLF
-            // separators.
+            // separators; an entry without data fields has no message to continue.
             m_LastEntry.Data[m_LastEntry.Data.Count - 1] += "\r\n" + s;
             }
         }
@@ -76,8 +76,8 @@ internal class ScalaLogParser:LogParser
                             current.Type = LogContextActionType.Negative;
                         else
                             {
-                            // If name has no dot, IndexOf returns -1 and Substring throws.
-                            fn = Path.Combine(dir,name.Substring(0,name.IndexOf('.')),name);
+                            // A name without a dot is the folder's name.
+                            fn = Path.Combine(dir,name.Split('.')[0],name);
                             if(File.Exists(fn))
                                 current.Type = LogContextActionType.Positive;
                             else
@@ -149,8 +149,8 @@ internal class ScalaLogParser:LogParser
                         {
                         m_LastEntry.Data.Add(s.Substring(end + 2,p - end - 2));
                         m_LastEntry.Data.Add(s.Substring(p + 3,1));
-                        // p + 6 skips ": [", the type character and "] ".
-                        m_LastEntry.Data.Add(s.Substring(p + 6));
+                        // p + 6 skips ": [", the type character and "] "; a line may end after the type.
+                        m_LastEntry.Data.Add(s.Length > p + 6 ? s.Substring(p + 6) : "");
                         }
                     // An entry without ": [" is still added, but with no data fields.
                     chunk.Add(m_LastEntry);

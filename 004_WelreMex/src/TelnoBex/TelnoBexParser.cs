@@ -100,7 +100,7 @@ namespace WelreMex.TelnoBex
 					{
 						// The last data item is the text column; a capture line names the video
 						// path after the final backslash, possibly followed by a closing quote.
-						if (m_Entries[caseIndex].Data.Last().StartsWith("Starting video capture "))
+						if (m_Entries[caseIndex].Data.Last()?.StartsWith("Starting video capture ") == true)
 						{
 							dirsep = m_Entries[caseIndex].Data.Last().LastIndexOf('\\');
 							if (dirsep > 0)
@@ -122,8 +122,8 @@ namespace WelreMex.TelnoBex
 								{
 									// Second lookup is in a subfolder named after the file up to
 									// its first dot, e.g. "cam1.avi" is looked for in
-									// "cam1\cam1.avi".
-									fileName = System.IO.Path.Combine(directory, filename.Substring(0, filename.IndexOf('.')), filename);
+									// "cam1\cam1.avi"; a name without a dot is the folder's name.
+									fileName = System.IO.Path.Combine(directory, filename.Split('.')[0], filename);
 									if (File.Exists(fileName))
 									{
 										action.Type = LogContextActionType.Positive;
@@ -202,7 +202,9 @@ namespace WelreMex.TelnoBex
 						// semicolons inside the final text field stay in that field.
 						var seperators = GetSeperators(line, m_Context.Columns.Length - 1);
 
-						if (seperators.Count > 2)
+						// A line with all the separators its columns need is an entry too, as in a
+						// three-column log.
+						if (seperators.Count > 2 || seperators.Count == m_Context.Columns.Length - 1)
 						{
 							var entry = CreateEntryWithoutId();
 

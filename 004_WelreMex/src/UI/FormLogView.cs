@@ -400,7 +400,13 @@ namespace WelreMex.UI
                 }
             }
 
-            if (srcList.Count > 0)
+            // A view without a log first opens the first dropped file, whose parser then takes them all.
+            if (srcList.Count > 0 && Parser == null)
+            {
+                LoadFile(list[0]);
+            }
+
+            if (srcList.Count > 0 && Parser != null)
             {
                 this.logView.Clear();
                 timeFilterMain.Clear();
@@ -699,9 +705,11 @@ namespace WelreMex.UI
                     // fewer all of them are kept.
                     filteredEntries = new List<LogEntry>((this.timeFilterMain.TailMode && filteredEntries.Count > 100) ? filteredEntries.GetRange(filteredEntries.Count - 100, 100) : filteredEntries);
                 }
-                catch
+                catch (Exception e)
                 {
+                    // The view keeps its entries; the error goes where worker errors go.
                     filteredEntries = null;
+                    Log.HandleException(this, e);
                 }
 
                 // Everything touching controls runs back on the UI thread; m_FilterThread is
@@ -996,8 +1004,8 @@ namespace WelreMex.UI
         private void comboBoxFilter_TextChanged(Object sender, EventArgs e)
         {
             // Editing the text away from the active filter disables pinning until the text is
-            // applied again.
-            if (!String.Equals(this.Parser.Filter.Text, comboBoxFilter.Text))
+            // applied again. A view without a log has no filter yet.
+            if (this.Parser != null && !String.Equals(this.Parser.Filter.Text, comboBoxFilter.Text))
             {
                 checkBoxPinFilter.Enabled = false;
                 checkBoxPinFilter.Checked = false;
@@ -1305,8 +1313,9 @@ namespace WelreMex.UI
                 {
                     // WParam packs key flags in the low word and the signed wheel delta in the
                     // high word; dividing by 65536 and then by 120 turns one wheel notch into a
-                    // step of 1 or -1, for example 0x00780008 gives +1 with Control held.
-                    this.timeFilterMain.ScrollTime(((Int32)m.WParam & MK_CONTROL) > 0, (Int32)((Int64)m.WParam & 0xFFFF0000) / 65536 / 120);
+                    // step of 1 or -1, for example 0x00780008 gives +1 with Control held. The flags are
+                    // read through Int64, as a downward delta does not fit a 64-bit WParam into Int32.
+                    this.timeFilterMain.ScrollTime(((Int64)m.WParam & MK_CONTROL) > 0, (Int32)((Int64)m.WParam & 0xFFFF0000) / 65536 / 120);
                     return true;
                 }
 

@@ -22,6 +22,7 @@ namespace WelreMex.UI
 		private readonly FileSystemWatcher m_FileWatcher;
 		private System.Collections.Generic.List<string> m_Files;
 		private System.Collections.Generic.List<string> m_Folders;
+		private int m_FileListScan;
 		private readonly string[] CRemoteFolders = {
 			@"\\{0}\C\ProgramData\Fenriria\Protocol\",
 			@"\\{0}\C\Program Files (x86)\Fenriria\Protokoll\",
@@ -391,6 +392,7 @@ namespace WelreMex.UI
 				m_FileWatcher.Path = path;
 				this.AddToFolderHistory(path);
 				this.Text = $"{this.Title()} [{path}]";
+				int scan = ++m_FileListScan;
 
 				CommonThread.Run(() =>
 									{
@@ -399,13 +401,17 @@ namespace WelreMex.UI
 										var folders = Directory.GetDirectories(path).OrderBy(s => s).ToList();
 										var files = Directory.GetFiles(path).Where(f => f.EndsWith(".lvs", StringComparison.CurrentCultureIgnoreCase) || FileSource.GetFileSource(f) != null).OrderByDescending(s => s).ToList();
 
-										// Did it change?
-										if (m_Folders == null || !folders.SequenceEqual(m_Folders) || m_Files == null || !files.SequenceEqual(m_Files))
+										// Did it change? Checked and taken on the main thread, which alone changes the
+										// lists, and only from the latest scan, so an older one finishing last is dropped.
+										CommonThread.Synchronize(() =>
 										{
-											m_Folders = folders;
-											m_Files = files;
-											CommonThread.Synchronize(() => { this.ShowFileList(this.textBoxFilter.Text); });
-										}
+											if (scan == m_FileListScan && (m_Folders == null || !folders.SequenceEqual(m_Folders) || m_Files == null || !files.SequenceEqual(m_Files)))
+											{
+												m_Folders = folders;
+												m_Files = files;
+												this.ShowFileList(this.textBoxFilter.Text);
+											}
+										});
 									});
 			}
 		}
@@ -466,8 +472,12 @@ namespace WelreMex.UI
 		{
 			int srcIndex = tabControlLogViews.TabPages.IndexOf(src);
 			int dstIndex = tabControlLogViews.TabPages.IndexOf(dst);
-			tabControlLogViews.TabPages[dstIndex] = src;
-			tabControlLogViews.TabPages[srcIndex] = dst;
+			// Both pages are taken out and put back in each other's place, lower index first, as
+			// Mono cannot set a page at an index while the control still holds that page.
+			tabControlLogViews.TabPages.Remove(src);
+			tabControlLogViews.TabPages.Remove(dst);
+			tabControlLogViews.TabPages.Insert(Math.Min(srcIndex, dstIndex), srcIndex < dstIndex ? dst : src);
+			tabControlLogViews.TabPages.Insert(Math.Max(srcIndex, dstIndex), srcIndex < dstIndex ? src : dst);
 			tabControlLogViews.SelectedIndex = dstIndex;
 		}
 
@@ -579,8 +589,9 @@ namespace WelreMex.UI
 			if (!string.IsNullOrEmpty(m_FileWatcher.Path))
 			{
 				// Going up cuts the path at its last directory separator, for example "C:\logs\a" to
-				// "C:\logs". Nothing happens if the path has no separator.
-				int last = m_FileWatcher.Path.LastIndexOf(Path.DirectorySeparatorChar);
+				// "C:\logs"; a separator that ends the path, as in "C:\", does not count. Nothing
+				// happens if the path has no other separator.
+				int last = m_FileWatcher.Path.LastIndexOf(Path.DirectorySeparatorChar, Math.Max(0, m_FileWatcher.Path.Length - 2));
 				if (last > -1)
 				{
 					this.ReadFileList(m_FileWatcher.Path.Substring(0, last));
@@ -745,7 +756,10 @@ namespace WelreMex.UI
 				{
 					if (tabControlLogViews.GetTabRect(i).Contains(e.Location))
 					{
-						foreach (Control control in tabControlLogViews.TabPages[i].Controls)
+						// Closing a log may remove its combined views' tabs first, so the tab is kept by
+						// reference rather than by index.
+						TabPage page = tabControlLogViews.TabPages[i];
+						foreach (Control control in page.Controls)
 						{
 							if (control is FormLogView)
 							{
@@ -763,7 +777,7 @@ namespace WelreMex.UI
 
 						// The tab is removed after its view has been detached or closed, and the
 						// toolbar visibility is then recomputed.
-						tabControlLogViews.TabPages.RemoveAt(i);
+						tabControlLogViews.TabPages.Remove(page);
 
 						this.UpdateBtnShowFiles();
 						buttonCombinedView.Visible = tabControlLogViews.TabCount > 1;
@@ -801,7 +815,7 @@ namespace WelreMex.UI
 			}
 			catch (Exception ex)
 			{
-				Console.Error.WriteLine(ex);
+				MessageBox.Show("Opening with Notepad++ failed:\n" + ex.Message);
 			}
 		}
 

@@ -48,7 +48,13 @@ namespace WelreMex.UI
 		{
 			firstErrorOffset = -1;
 			var ni = new List<NewFolding>();
-			CreateNewFoldings(ct, ni, s, 0);
+			var end = -1;
+			do
+			{
+				// Every top-level block gets its foldings, e.g. each object of a top-level array.
+				end = CreateNewFoldings(ct, ni, s, end + 1);
+			}
+			while (end > -1);
 			return ni;
 		}
 

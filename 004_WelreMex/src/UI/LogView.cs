@@ -366,12 +366,12 @@ namespace WelreMex.UI
         }
 
         /// <summary>
-        /// A CSV field is quoted when it contains a space, a semicolon or a quote, and inner quotes
-        /// are doubled. For example, a"b c becomes "a""b c".
+        /// A CSV field is quoted when it contains a space, a semicolon, a quote or a line break, and
+        /// inner quotes are doubled. For example, a"b c becomes "a""b c".
         /// </summary>
         private static string EscapeString(string s)
         {
-            return s.Contains(" ") || s.Contains(";") || s.Contains("\"") ? ("\"" + s.Replace("\"", "\"\"") + "\"") : s;
+            return s.Contains(" ") || s.Contains(";") || s.Contains("\"") || s.Contains("\n") || s.Contains("\r") ? ("\"" + s.Replace("\"", "\"\"") + "\"") : s;
         }
 
         /// <summary>
@@ -525,7 +525,8 @@ namespace WelreMex.UI
 
         private LogEntryView GetEntryView(int index)
         {
-            if (index < m_LogEntries.Count)
+            // Without a list there is no view.
+            if (!Emtpy && index < m_LogEntries.Count)
             {
                 LogEntry entry = m_LogEntries[index];
 
@@ -771,7 +772,9 @@ namespace WelreMex.UI
                     // below.
                     for (int j = 0; j < Math.Min(cols.Length, entryView.ColWidths.Length) - 1; j++)
                     {
-                        cols[j].Width = Math.Max(cols[j].Width, entryView.ColWidths[j]);
+                        // A collapsed column reads as 32 wide and keeps its stored width as it is.
+                        if (!cols[j].Collapsed)
+                            cols[j].Width = Math.Max(cols[j].Width, entryView.ColWidths[j]);
                     }
                 }
 
@@ -797,10 +800,14 @@ namespace WelreMex.UI
 
                     for (int j = 0; j < cols.Length; ++j)
                     {
-                        e.Graphics.FillRectangle((entryView.CustomBrush == null) ? i == SelectedIndex ? m_SelectionBrush
+                        Brush cellBrush = (entryView.CustomBrush == null) ? i == SelectedIndex ? m_SelectionBrush
                             : GetBrush(i) : i == SelectedIndex ? GetHighlightBrush(
-                            entryView.CustomBrush, left, top, cols[j].Width, entryView.RowHeight) : entryView.CustomBrush, left, top,
+                            entryView.CustomBrush, left, top, cols[j].Width, entryView.RowHeight) : entryView.CustomBrush;
+                        e.Graphics.FillRectangle(cellBrush, left, top,
                             cols[j].Width, entryView.RowHeight);
+                        // Only the gradient made for this cell is disposed; the other brushes are shared.
+                        if (cellBrush is LinearGradientBrush)
+                            cellBrush.Dispose();
 
                         IEnumerable<LogEntryMatchHighlight> highlightMatches = entryView.GetHighlightMatches(FilterMatches, j);
 
@@ -839,7 +846,7 @@ namespace WelreMex.UI
 
                 // Clears the unused space below the last row. OnPaintBackground skips painting
                 // whenever rows are shown.
-                if (top < EntriesHeight)
+                if (top < EntriesTop + EntriesHeight)
                 {
                     e.Graphics.FillRectangle(Brushes.White, EntriesLeft, top, EntriesWidth, Height - top);
                 }
@@ -944,7 +951,9 @@ namespace WelreMex.UI
 
                     case Keys.End:
                     case Keys.Control | Keys.End:
-                        SelectedIndex = m_LogEntries.Count - 1;
+                        // Without a list there is no last entry to select.
+                        if (!Emtpy)
+                            SelectedIndex = m_LogEntries.Count - 1;
                         break;
 
                     default:
@@ -1115,7 +1124,8 @@ namespace WelreMex.UI
                     break;
 
                 case Keys.Control | Keys.End:
-                    SelectedIndex = m_LogEntries.Count - 1;
+                    if (!Emtpy)
+                        SelectedIndex = m_LogEntries.Count - 1;
                     break;
 
                 default:

@@ -219,7 +219,8 @@ namespace WelreMex.UI
         list = new List<PropertyInfo>();
         foreach (var prop in type.GetProperties())
         {
-          if (XmlInclude(prop) && TreeElement(prop.PropertyType))
+          // Indexers are left out: they have no value without an index.
+          if (XmlInclude(prop) && TreeElement(prop.PropertyType) && prop.GetIndexParameters().Length == 0)
           {
             list.Add(prop);
           }
@@ -250,9 +251,10 @@ namespace WelreMex.UI
       switch (m_Mode)
       {
         case Mode.XML:
+          // Cleared for every node, so a node without attributes shows none of the last one's.
+          dataGridViewAnalysis.Rows.Clear();
           if (e.Node.Tag is XmlElement)
           {
-            dataGridViewAnalysis.Rows.Clear();
             var elem = e.Node.Tag as XmlElement;
             // Only the first child is shown as the element text, matching the leaf rule used when
             // building the tree.
@@ -265,9 +267,9 @@ namespace WelreMex.UI
           }
           break;
         case Mode.Json:
+          dataGridViewAnalysis.Rows.Clear();
           if (e.Node.Tag is JObject)
           {
-            dataGridViewAnalysis.Rows.Clear();
             foreach(var element in (e.Node.Tag as JObject).Children<JProperty>())
             {
               dataGridViewAnalysis.Rows.Add(element.Name, element.Value);

@@ -146,8 +146,8 @@ namespace WelreMex.UI
         if (_logJsonSerializerSettings == null)
         {
           // Built on first use and shared by all instances; StringEnumConverter writes enums by
-          // name.
-          _logJsonSerializerSettings = new JsonSerializerSettings { Formatting = Newtonsoft.Json.Formatting.Indented };
+          // name. Dates stay text and numbers decimal, so both are shown as they were written.
+          _logJsonSerializerSettings = new JsonSerializerSettings { Formatting = Newtonsoft.Json.Formatting.Indented, DateParseHandling = DateParseHandling.None, FloatParseHandling = FloatParseHandling.Decimal };
           _logJsonSerializerSettings.Converters.Add(new Newtonsoft.Json.Converters.StringEnumConverter());
         }
         return _logJsonSerializerSettings;
@@ -180,9 +180,9 @@ namespace WelreMex.UI
               {
                 var doc = new XmlDocument();
                 doc.LoadXml(txt);
-                // Round-tripping through JSON re-serializes the XML in indented form; the XML
+                // The XML is shown in indented form, its elements in their order; the XML
                 // declaration and some formatting details may differ from the input.
-                var t = JsonConvert.DeserializeXNode(JsonConvert.SerializeXmlNode(doc), "").ToString();
+                var t = System.Xml.Linq.XDocument.Load(new XmlNodeReader(doc)).ToString();
                 m_TextEditor.Text = t;
               }
               // Reached only when parsing succeeded. On failure the raw text is shown below, but
@@ -212,6 +212,12 @@ namespace WelreMex.UI
             bool json = value.StartsWith("{");
             m_TextEditor.SyntaxHighlighting = json ? HighlightingManager.Instance.GetDefinition("JavaScript") : HighlightingManager.Instance.GetDefinition("XML");
             ActivateCodeFolding(json);
+          }
+          else
+          {
+            // Plain text drops the highlighting and folding of what was shown before.
+            m_TextEditor.SyntaxHighlighting = null;
+            ActivateCodeFolding(false);
           }
         }
       }

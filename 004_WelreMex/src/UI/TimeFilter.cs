@@ -216,7 +216,15 @@ public class TimeFilter : UserControl
         TrackMode = TrackModeType.Idle;
         ClickMode = ClickModeType.Idle;
         DateTime value = end ? End : Start;
-        value = value.Date.AddMinutes(15 * (delta > 0 ? Math.Ceiling((value.TimeOfDay.TotalMinutes + delta) / 15) : Math.Floor((value.TimeOfDay.TotalMinutes + delta) / 15)));
+        try
+            {
+            value = value.Date.AddMinutes(15 * (delta > 0 ? Math.Ceiling((value.TimeOfDay.TotalMinutes + delta) / 15) : Math.Floor((value.TimeOfDay.TotalMinutes + delta) / 15)));
+            }
+        catch(ArgumentOutOfRangeException)
+            {
+            // A step past the first or last representable date stops at the edge of the range.
+            value = delta > 0 ? Maximum : Minimum;
+            }
         if(value < Minimum)
             value = Minimum;
         if(value > Maximum)
@@ -322,9 +330,9 @@ public class TimeFilter : UserControl
                 {
                 m_Minimum = value;
                 Invalidate();
-                // Narrowing the range pulls Start inside it. The Start setter then keeps End at or
-                // after Start.
-                if(Start < value)
+                // Narrowing the range pulls Start inside it, as does a range that moved wholly before
+                // Start. The Start setter then keeps End at or after Start.
+                if(Start < value || m_Start > Maximum)
                     Start = value;
                 }
             }
@@ -340,7 +348,8 @@ public class TimeFilter : UserControl
                 {
                 m_Maximum = value;
                 Invalidate();
-                if(End > value)
+                // A range that moved wholly after End, while it was invalid, takes End along too.
+                if(End > value || m_End < Minimum)
                     End = value;
                 }
             }
