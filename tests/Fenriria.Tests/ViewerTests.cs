@@ -268,27 +268,28 @@ namespace Fenriria.Tests
     
         /// <summary>
         /// Writes a Trace and a Robot log of one day into one folder, starts the form with the first
-        /// and opens the second from the file list; returns the tabs, once both logs are shown.
+        /// and opens the second from the file list; returns the form and its tabs, once both logs
+        /// are shown.
         /// </summary>
-        private static TabControl ShowTraceAndRobotLogs(out FormMain form)
+        private static (FormMain form, TabControl tabs) ShowTraceAndRobotLogs()
         {
             var first = WriteLog("20240501_Trace.log", "10:00:00,000;INFO;A;1;0;1;a1\r\n10:00:05,000;INFO;A;1;0;1;a2\r\n");
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(first), "20240501_Robot.log"), "10:00:01,000;INFO;B;1;0;1;b1\r\n10:00:06,000;INFO;B;1;0;1;b2\r\n");
-            var shown = form = new FormMain(new[] { first });
+            var form = new FormMain(new[] { first });
             form.Show();
             var tabs = FindControls<TabControl>(form).Single(t => t.Name == "tabControlLogViews");
             var files = FindControls<ListView>(form).Single();
             Assert.True(PumpUntil(() => files.Items.Count == 2));
             files.Items.Cast<ListViewItem>().Single(i => i.Text == "20240501_Robot.log").Selected = true;
             Raise(files, "OnDoubleClick", EventArgs.Empty);
-            Assert.True(PumpUntil(() => tabs.TabCount == 2 && FindControls<LogView>(shown).All(v => v.Count == 2)));
-            return tabs;
+            Assert.True(PumpUntil(() => tabs.TabCount == 2 && FindControls<LogView>(form).All(v => v.Count == 2)));
+            return (form, tabs);
         }
 
         [Fact]
         public void TabsOfAFolderAreSyncedCombinedDetachedAndClosed()
         {
-            var tabs = ShowTraceAndRobotLogs(out var form);
+            var (form, tabs) = ShowTraceAndRobotLogs();
             using (form)
             {
 
@@ -320,7 +321,7 @@ namespace Fenriria.Tests
         [Fact]
         public void RightClickOnALogTabClosesItAndItsCombinedViewWhereverThatTabIs()
         {
-            var tabs = ShowTraceAndRobotLogs(out var form);
+            var (form, tabs) = ShowTraceAndRobotLogs();
             using (form)
             {
                 Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.M));
