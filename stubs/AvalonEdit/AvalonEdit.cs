@@ -1,5 +1,5 @@
 // Stand-in for ICSharpCode.AvalonEdit, the WPF text editor, which NuGet does not serve here.
-// It holds only the members that 004_WelreMex's UI/TextEditor.cs and UI/JsonFoldingStrategy.cs
+// It holds only the members that WelreMex's UI/TextEditor.cs and UI/JsonFoldingStrategy.cs
 // call, and stores what it is given; it neither draws, highlights nor folds. WPF does not run
 // under Mono, and the viewer creates its editor on Windows only.
 using System.Collections.Generic;
