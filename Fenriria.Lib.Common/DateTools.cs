@@ -189,11 +189,11 @@ namespace Fenriria.Lib.Common
 		}
 		public static string TimeToLogStr( this DateTime time )
 		{
-			return time.ToString( $"HH:mm:ss", DateTimeFormatInfo.InvariantInfo );
+			return time.ToString( "HH:mm:ss", DateTimeFormatInfo.InvariantInfo );
 		}
 		public static string TimeToPreciseLogStr( this DateTime time )
 		{
-			return time.ToString( $"HH:mm:ss,fff", DateTimeFormatInfo.InvariantInfo );
+			return time.ToString( "HH:mm:ss,fff", DateTimeFormatInfo.InvariantInfo );
 		}
 		public static TimeSpan StripMilliseconds( this TimeSpan time )
 		{

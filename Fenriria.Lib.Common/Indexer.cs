@@ -11,13 +11,13 @@ namespace Fenriria.Lib.Common
 		protected IndexedGet m_Get = null;
 		protected IndexedSet m_Set = null;
 
-		internal Indexed1Property( IndexedGet get, bool exceptionIfGetIsNUll, IndexedSet set, bool exceptionIfSetIsNUll )
+		internal Indexed1Property( IndexedGet get, bool exceptionIfGetIsNull, IndexedSet set, bool exceptionIfSetIsNull )
 		{
 			// The non-short-circuit & is fine here because both operands are plain bools.
-			if( get == null & exceptionIfGetIsNUll )
+			if( get == null & exceptionIfGetIsNull )
 				throw new System.ArgumentNullException( "get", "call for indexed get is null" );
 			m_Get = get;
-			if( set == null & exceptionIfSetIsNUll )
+			if( set == null & exceptionIfSetIsNull )
 				throw new System.ArgumentNullException( "set", "call for indexed set is null" );
 			m_Set = set;
 		}

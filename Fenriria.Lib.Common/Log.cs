@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using static Fenriria.Lib.Common.Log;
 namespace Fenriria.Lib.Common
 {
 	/// <summary>
