@@ -18,8 +18,7 @@ namespace Fenriria.Observables
             {
                 // The map runs once per subscriber for each notification, so side effects in it
                 // repeat per subscriber.
-                var mapped = _map(v);
-                observer.OnNext(mapped);
+                observer.OnNext(_map(v));
             }, observer.OnCompleted, observer.OnError));
         }
     }
