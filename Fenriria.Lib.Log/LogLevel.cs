@@ -1,5 +1,3 @@
-using System.Diagnostics;
-
 namespace Fenriria.Lib.Log
 {
     /// <summary>
@@ -11,13 +9,13 @@ namespace Fenriria.Lib.Log
         /// Levels are ordered by value, so each higher level compares greater; Audit stands above
         /// Fatal.
         /// </summary>
-        Debug = 0x0C350,
-        Extif = 0x0C351,
-        Userin = 0x0C352,
-        Info = 0x0C353,
-        Warn = 0x0C354,
-        Error = 0x0C355,
-        Fatal = 0x0C356,
-        Audit = 0x07A127
+        Debug = 50000,
+        Extif = 50001,
+        Userin = 50002,
+        Info = 50003,
+        Warn = 50004,
+        Error = 50005,
+        Fatal = 50006,
+        Audit = 500007
     }
 }
