@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Fenriria.Lib.TIOMessage;
 using Fenriria.Lib.TIOMessage.Core;
 using BooleanConverter = Fenriria.Lib.TIOMessage.Core.BooleanConverter;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Fenriria.Lib.TIOMessage;
 using Fenriria.Lib.TIOMessage.Core;
 using BooleanConverter = Fenriria.Lib.TIOMessage.Core.BooleanConverter;
 
