@@ -180,10 +180,10 @@ namespace Fenriria.Lib.Security.Certificates
                 using (targetStore)
                 {
                     targetStore.Open(OpenFlags.ReadWrite);
-                    var existinCaCerts = targetStore.Certificates.Find(X509FindType.FindBySerialNumber, ca.SerialNumber, false);
-                    if (existinCaCerts.Count > 0)
+                    var existingCaCerts = targetStore.Certificates.Find(X509FindType.FindBySerialNumber, ca.SerialNumber, false);
+                    if (existingCaCerts.Count > 0)
                     {
-                        targetStore.RemoveRange(existinCaCerts);
+                        targetStore.RemoveRange(existingCaCerts);
                     }
                     targetStore.Add(ca);
                     this.Info($"Successfully installed certificate authority '{ca.SerialNumber}/{ca.Subject}'.");

@@ -202,12 +202,12 @@ namespace Fenriria.Lib.Security.Certificates
             }
 
             var fileName = $"{ExtractCommonName(certificate.Subject)}-{certificate.SerialNumber}.pfx";
-            var pdfPath = Path.Combine(_pfxDirectory, fileName);
+            var pfxPath = Path.Combine(_pfxDirectory, fileName);
 
             this.Debug($"Exporting pfx '{fileName}'.");
 
             // The private key keeps the password that the given pfx file had.
-            using (var fileStream = File.Create(pdfPath))
+            using (var fileStream = File.Create(pfxPath))
             {
                 var bytes = certificate.Export(X509ContentType.Pfx, pfxPassword);
                 fileStream.Write(bytes, 0, bytes.Length);

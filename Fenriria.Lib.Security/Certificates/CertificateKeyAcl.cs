@@ -359,16 +359,16 @@ namespace Fenriria.Lib.Security.Certificates
             if (string.IsNullOrEmpty((accountName)))
                 throw new ArgumentException(Resources.ERR_INVALID_PARAMETER, nameof(accountName));
 
-            uint sidLenth = 0;
+            uint sidLength = 0;
             uint domainLength = 0;
             Advapi32.SID_NAME_USE sidType = Advapi32.SID_NAME_USE.SidTypeUser;
 
             // Size query: with no SID buffer the call is expected to fail with
             // ERROR_INSUFFICIENT_BUFFER and report the needed SID and domain lengths.
-            Advapi32.LookupAccountName(null, accountName, IntPtr.Zero, ref sidLenth, null, ref domainLength, ref sidType);
+            Advapi32.LookupAccountName(null, accountName, IntPtr.Zero, ref sidLength, null, ref domainLength, ref sidType);
             int errorCode = Marshal.GetLastWin32Error();
 
-            if (errorCode != WinError.ERROR_INSUFFICIENT_BUFFER || sidLenth == 0)
+            if (errorCode != WinError.ERROR_INSUFFICIENT_BUFFER || sidLength == 0)
             {
                 // For unknown accounts the call should fail with ERR_NONE_MAPPED
                 this.Error($"LookupAccountName for '{accountName}' failed with error '{errorCode}'.");
@@ -377,18 +377,18 @@ namespace Fenriria.Lib.Security.Certificates
 
             // One extra character is reserved for the terminating null of the domain name.
             var domainName = new System.Text.StringBuilder(Convert.ToInt32(domainLength + 1));
-            var pSid = Kernel32.LocalAlloc(LPTR, new UIntPtr(sidLenth));
+            var pSid = Kernel32.LocalAlloc(LPTR, new UIntPtr(sidLength));
 
             if (pSid == IntPtr.Zero)
             {
                 errorCode = Marshal.GetLastWin32Error();
-                this.Error($"LocalAlloc for '{sidLenth}' bytes failed with error '{errorCode}'.");
+                this.Error($"LocalAlloc for '{sidLength}' bytes failed with error '{errorCode}'.");
                 return IntPtr.Zero;
             }
 
             // On success the caller owns pSid and must free it with LocalFree; on failure it is
             // freed here.
-            if (!Advapi32.LookupAccountName(null, /* Local computer account */ accountName, pSid, ref sidLenth, domainName, ref domainLength, ref sidType))
+            if (!Advapi32.LookupAccountName(null, /* Local computer account */ accountName, pSid, ref sidLength, domainName, ref domainLength, ref sidType))
             {
                 errorCode = Marshal.GetLastWin32Error();
                 this.Error($"LookupAccountName for '{accountName}' failed with error '{errorCode}'.");

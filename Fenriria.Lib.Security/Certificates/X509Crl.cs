@@ -189,7 +189,7 @@ namespace Fenriria.Lib.Security.Certificates
                 }
                 else
                 {
-                    int icrlnumber = 0;
+                    int crlNumber = 0;
                     // The decoded number is read into a 4-byte int, so cbSize tells the decoder
                     // how much room it has.
                     uint cbSize = sizeof(int);
@@ -197,7 +197,7 @@ namespace Fenriria.Lib.Security.Certificates
                         !Crypt32.CryptDecodeObject(Crypt32.X509_ASN_ENCODING, extension.pszObjId,
                                                    extension.Value.pbData, extension.Value.cbData,
                                                    1u,
-                                                   ref icrlnumber,
+                                                   ref crlNumber,
                                                    ref cbSize))
                     {
                         var iLastError = Marshal.GetLastWin32Error();
@@ -206,7 +206,7 @@ namespace Fenriria.Lib.Security.Certificates
                                                               "' has an invalid file format.");
                     }
                     // Formatted as uppercase hex, e.g. 255 becomes "FF".
-                    this.CrlNumber = icrlnumber.ToString("X", CultureInfo.InvariantCulture);
+                    this.CrlNumber = crlNumber.ToString("X", CultureInfo.InvariantCulture);
                     return;
                 }
             }

@@ -38,21 +38,21 @@ namespace Fenriria.Lib.Security.Logging {
             }
 
             // ReSharper disable once AssignNullToNotNullAttribute, checked above
-            var unloadLibrary = Path.Combine(fullPath, assemblyName);
-            Type? unloadType = null;
+            var libraryPath = Path.Combine(fullPath, assemblyName);
+            Type? libraryType = null;
 
             // Only assemblies already loaded are searched; nothing is loaded here.
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies()) {
-                if (!assembly.IsDynamic && string.Compare(assembly.Location, unloadLibrary, StringComparison.InvariantCultureIgnoreCase) == 0) {
-                    unloadType = assembly.GetType(typeName);
+                if (!assembly.IsDynamic && string.Compare(assembly.Location, libraryPath, StringComparison.InvariantCultureIgnoreCase) == 0) {
+                    libraryType = assembly.GetType(typeName);
                     break;
                 }
             }
 
-            if (unloadType != null) {
+            if (libraryType != null) {
                 // Needs an exact parameter-type match among public methods, otherwise _method
                 // stays null.
-                _method = unloadType.GetMethod(methodName, parameterTypes);
+                _method = libraryType.GetMethod(methodName, parameterTypes);
             }
         }
 
