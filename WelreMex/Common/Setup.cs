@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using Microsoft.Win32;
-using Microsoft.CSharp.RuntimeBinder;
 
 namespace WelreMex.Common
 {
@@ -14,7 +12,7 @@ namespace WelreMex.Common
         {
             try
             {
-                Explorer.SentToMenu();
+                Explorer.SendToMenu();
                 Registry.RegisterExtension(".lvs", "Fenriria LogViewer session");
                 foreach (var ext in FileSource.SupportedFileTypes())
                 {
@@ -37,11 +35,11 @@ namespace WelreMex.Common
                 using (var extensionKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(extension))
                 {
                     extensionKey.SetValue("", classId);
-                    RegistryViewer(classId, description);
+                    RegisterViewer(classId, description);
                 }
             }
 
-            public static void RegistryViewer(string viewer, string description)
+            public static void RegisterViewer(string viewer, string description)
             {
                 using (var viewerClass = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(viewer))
                 {
@@ -66,7 +64,7 @@ namespace WelreMex.Common
 
         public static class Explorer
         {
-            public static void SentToMenu()
+            public static void SendToMenu()
             {
                 // Creates the Windows Script Host shell COM object by its class id to build a
                 // shortcut file.

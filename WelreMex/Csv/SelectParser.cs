@@ -175,64 +175,63 @@ namespace WelreMex.Csv
                             // Lines hold only a time of day, so the timestamp is built from the
                             // log's date plus that time.
                             entry.TimeStamp = LogDate + GetTimeSpan(line.Substring(0, ix));
-                            var line2 = line;
-                            line2 = line2.Substring(ix + 1).Trim();
+                            var rest = line.Substring(ix + 1).Trim();
                             switch (m_ParseType)
                             {
                                 case ParseType.ErrTrcGau:
-                                    entry.Data.Add(line2);
+                                    entry.Data.Add(rest);
                                     break;
 
                                 // Values are appended in column order; if a field is missing,
                                 // later columns shift or stay empty.
                                 case ParseType.Ein: // Time; Barcode; Pzn; (Lot No;) Expiry Date; Bucht; Fach; Pos; Ungeändert; Status; Behälter geometrie; (Info;) (Produkt Info)
-                                    line2 = NextItem(entry, line2, false); // <barcode>
-                                    line2 = NextItem(entry, line2, false); // <Pzn>
-                                    line2 = NextItem(entry, line2, false); // <lotno>
-                                    line2 = NextItem(entry, line2, false); // <expiry date>
-                                    line2 = NextParens(entry, line2);      // (Bucht, Fach, Pos)
-                                    line2 = NextItem2(entry, line2, false);        // Leave x;y;z Height: thirty-one millimeter    Depth: sixty-six millimeter Date/Time: 230121, 11:23:28
-                                    line2 = NextItem2(entry, line2, false);        // Enter <Message> Width: twenty-one millimeter Height: thirty-one millimeter    Depth: sixty-six millimeter Date/Time: 230121, 11:23:28 
-                                    if (!string.IsNullOrEmpty(line2))
-                                        entry.Data.Add(line2);
+                                    rest = NextItem(entry, rest, false); // <barcode>
+                                    rest = NextItem(entry, rest, false); // <Pzn>
+                                    rest = NextItem(entry, rest, false); // <lotno>
+                                    rest = NextItem(entry, rest, false); // <expiry date>
+                                    rest = NextParens(entry, rest);      // (Bucht, Fach, Pos)
+                                    rest = NextItem2(entry, rest, false);        // Leave x;y;z Height: thirty-one millimeter    Depth: sixty-six millimeter Date/Time: 230121, 11:23:28
+                                    rest = NextItem2(entry, rest, false);        // Enter <Message> Width: twenty-one millimeter Height: thirty-one millimeter    Depth: sixty-six millimeter Date/Time: 230121, 11:23:28 
+                                    if (!string.IsNullOrEmpty(rest))
+                                        entry.Data.Add(rest);
                                     break;
 
                                 case ParseType.Aus: // Time; Barcode; Pzn; (Quantity;) (Lot No;;) Expiry Date; Bucht; Fach; Pos; Ungeändert; Status; Behälter geometrie; (Info;;) (Produkt Info))
-                                    line2 = NextItem(entry, line2, false); // <barcode>
-                                    line2 = NextItem(entry, line2, false); // <Pzn>
-                                    line2 = NextItem(entry, line2, false); // <Quantity>
-                                    line2 = NextItem(entry, line2, false); // <lotno>
-                                    line2 = NextItem(entry, line2, false); // <expiry date>
-                                    line2 = NextParens(entry, line2);      // (Bucht, Fach, Pos)
-                                    line2 = NextItem2(entry, line2, false);        // Leave x;y;z Height: thirty-one millimeter    Depth: sixty-six millimeter Date/Time: 230121, 11:23:28
-                                    line2 = NextItem2(entry, line2, false);        // Enter <Message> Width: twenty-one millimeter Height: thirty-one millimeter    Depth: sixty-six millimeter Date/Time: 230121, 11:23:28 
-                                    if (!string.IsNullOrEmpty(line2))
-                                        entry.Data.Add(line2);
+                                    rest = NextItem(entry, rest, false); // <barcode>
+                                    rest = NextItem(entry, rest, false); // <Pzn>
+                                    rest = NextItem(entry, rest, false); // <Quantity>
+                                    rest = NextItem(entry, rest, false); // <lotno>
+                                    rest = NextItem(entry, rest, false); // <expiry date>
+                                    rest = NextParens(entry, rest);      // (Bucht, Fach, Pos)
+                                    rest = NextItem2(entry, rest, false);        // Leave x;y;z Height: thirty-one millimeter    Depth: sixty-six millimeter Date/Time: 230121, 11:23:28
+                                    rest = NextItem2(entry, rest, false);        // Enter <Message> Width: twenty-one millimeter Height: thirty-one millimeter    Depth: sixty-six millimeter Date/Time: 230121, 11:23:28 
+                                    if (!string.IsNullOrEmpty(rest))
+                                        entry.Data.Add(rest);
                                     break;
 
                                 case ParseType.Uml: // Time; Barcode; Pzn; (Bucht; Fach; Pos;) To (Bucht; Fach; Pos); State; Info; Date; Height x, Height y ,Height z Date/Time: 230419, 09:23:16
-                                    line2 = NextItem(entry, line2, false); // <barcode>
-                                    line2 = NextItem(entry, line2, false); // <Pzn>
-                                    line2 = NextItem(entry, line2, false); // Bucht
-                                    line2 = NextItem(entry, line2, false); // Fach
-                                    line2 = NextItem(entry, line2, false); // Pos
-                                    line2 = NextItem(entry, line2, false); // ToBucht
-                                    line2 = NextItem(entry, line2, false); // ToFach
+                                    rest = NextItem(entry, rest, false); // <barcode>
+                                    rest = NextItem(entry, rest, false); // <Pzn>
+                                    rest = NextItem(entry, rest, false); // Bucht
+                                    rest = NextItem(entry, rest, false); // Fach
+                                    rest = NextItem(entry, rest, false); // Pos
+                                    rest = NextItem(entry, rest, false); // ToBucht
+                                    rest = NextItem(entry, rest, false); // ToFach
                                     // Here the label before the colon is also stored as its own
                                     // column.
-                                    line2 = NextItem2(entry, line2, true); // To Pos
-                                    line2 = NextItem(entry, line2, false); // State
-                                    line2 = NextItem(entry, line2, false); // Info
-                                    line2 = NextItem(entry, line2, false); // StopReason
-                                    if (!string.IsNullOrEmpty(line2))
-                                        entry.Data.Add(line2);
+                                    rest = NextItem2(entry, rest, true); // To Pos
+                                    rest = NextItem(entry, rest, false); // State
+                                    rest = NextItem(entry, rest, false); // Info
+                                    rest = NextItem(entry, rest, false); // StopReason
+                                    if (!string.IsNullOrEmpty(rest))
+                                        entry.Data.Add(rest);
                                     break;
 
                                 case ParseType.WkEin:
                                 case ParseType.WkAus:
                                     // WK rows are plain semicolon lists; an extra or missing field
                                     // shifts the columns against the header.
-                                    foreach (var itm in line2.Split(';'))
+                                    foreach (var itm in rest.Split(';'))
                                         entry.Data.Add(itm);
                                     break;
                             }

@@ -62,8 +62,8 @@ namespace WelreMex.FenririaProLog2
 
 							result.Subject = doc.DocumentElement;
 							var textBuilder = new StringBuilder();
-							using (var testWriter = new Utf8Writer(textBuilder))
-								doc.Save(testWriter);
+							using (var writer = new Utf8Writer(textBuilder))
+								doc.Save(writer);
 
 							result.Text = textBuilder.ToString();
 						}
@@ -97,8 +97,8 @@ namespace WelreMex.FenririaProLog2
 							doc.LoadXml(textBuilder.ToString());
 							result.Subject = doc.DocumentElement;
 							textBuilder = new StringBuilder();
-							using (var testWriter = new Utf8Writer(textBuilder))
-								doc.Save(testWriter);
+							using (var writer = new Utf8Writer(textBuilder))
+								doc.Save(writer);
 
 							result.Text = textBuilder.ToString();
 						}

@@ -80,7 +80,7 @@ namespace WelreMex.TelnoBex
 		{
 			try
 			{
-				var video_list = new LogContextActions { Name = "Preceding videos" };
+				var videoList = new LogContextActions { Name = "Preceding videos" };
 
 				if (Source is FileSource)
 				{
@@ -110,7 +110,7 @@ namespace WelreMex.TelnoBex
 									filename = filename.Substring(0, filename.Length - 1);
 
 								var action = new LogContextActions { Name = filename };
-								video_list.Add(action);
+								videoList.Add(action);
 
 								var fileName = System.IO.Path.Combine(directory, filename);
 
@@ -143,13 +143,13 @@ namespace WelreMex.TelnoBex
 							}
 						}
 
-						if (video_list.Count >= 8)
+						if (videoList.Count >= 8)
 							break;
 					}
 				}
 
-				if (video_list.Count > 0)
-					list.Add(video_list);
+				if (videoList.Count > 0)
+					list.Add(videoList);
 			}
 			catch (Exception)
 			{
@@ -171,7 +171,7 @@ namespace WelreMex.TelnoBex
 			return contextActions;
 		}
 
-		private List<int> GetSeperators(string s, int maxCount)
+		private List<int> GetSeparators(string s, int maxCount)
 		{
 			var ret = new List<int>();
 			for (var index = s.IndexOf(';'); index > -1; index = s.IndexOf(';', index + 1))
@@ -200,20 +200,20 @@ namespace WelreMex.TelnoBex
 					{
 						// Limits splitting to one separator fewer than there are columns, so
 						// semicolons inside the final text field stay in that field.
-						var seperators = GetSeperators(line, m_Context.Columns.Length - 1);
+						var separators = GetSeparators(line, m_Context.Columns.Length - 1);
 
 						// A line with all the separators its columns need is an entry too, as in a
 						// three-column log.
-						if (seperators.Count > 2 || seperators.Count == m_Context.Columns.Length - 1)
+						if (separators.Count > 2 || separators.Count == m_Context.Columns.Length - 1)
 						{
 							var entry = CreateEntryWithoutId();
 
 							entry.TimeStamp = LogDate + GetTimeSpanQuick(line);
 
-							for (var index = 0; index < seperators.Count - 1; index++)
-								entry.Data.Add(line.Substring(seperators[index] + 1, seperators[index + 1] - seperators[index] - 1));
+							for (var index = 0; index < separators.Count - 1; index++)
+								entry.Data.Add(line.Substring(separators[index] + 1, separators[index + 1] - separators[index] - 1));
 
-							var start = seperators.Last() + 1;
+							var start = separators.Last() + 1;
 							// A line ending right after the last separator gets a null text field.
 							entry.Data.Add((start < line.Length) ? line.Substring(start) : null);
 							convert[i] = entry;

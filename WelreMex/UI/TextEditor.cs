@@ -159,7 +159,7 @@ namespace WelreMex.UI
       get { return m_TextEditor.Text; }
 
       set {
-        bool not_read = true;
+        bool notRead = true;
         if (Default.DetailsAutoDetectionJsonOrXml)
         {
           var txt = value?.Trim() ?? "";
@@ -188,7 +188,7 @@ namespace WelreMex.UI
               // Reached only when parsing succeeded. On failure the raw text is shown below, but
               // XML or JavaScript highlighting is still applied because the first character
               // matched.
-              not_read = false;
+              notRead = false;
             }
             catch (Exception)
             {
@@ -199,10 +199,10 @@ namespace WelreMex.UI
           }
           else
           {
-            not_read = true;
+            notRead = true;
           }
         }
-        if (not_read)
+        if (notRead)
         {
           m_TextEditor.Text = value;
           // Raw text gets highlighting only when it spans several lines; anything not starting

@@ -70,9 +70,9 @@ namespace WelreMex.Common
             var match = new FilterMatchOr();
             foreach(var item in list)
             {
-                var list_item = ParseAnd(item);
-                if (list_item != null)
-                    match.List.Add(list_item);
+                var listItem = ParseAnd(item);
+                if (listItem != null)
+                    match.List.Add(listItem);
             }
             return (match.List.Count > 0) ? match : null;
         }

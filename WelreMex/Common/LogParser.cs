@@ -328,8 +328,8 @@ namespace WelreMex.Common
             // CanHandleSource(LogSource, string[]) returning true.
             if (type.IsSubclassOf(typeof(LogParser)) )
             {
-                var preseed = type.GetMethod("CanHandleSource", BindingFlags.Public | BindingFlags.Static);
-                if (preseed != null && Convert.ToBoolean(preseed.Invoke(null, new object[] { source, header })))
+                var canHandleSource = type.GetMethod("CanHandleSource", BindingFlags.Public | BindingFlags.Static);
+                if (canHandleSource != null && Convert.ToBoolean(canHandleSource.Invoke(null, new object[] { source, header })))
                 {
                     return true;
                 }
