@@ -104,8 +104,7 @@ namespace Fenriria.Lib.TIOMessage.Core
                     this.m_Names = new List<string>();
                     foreach (string name in Enum.GetNames(typeof(T)))
                     {
-                        string tname = name.ToLower();
-                        this.m_Names.Add(tname);
+                        this.m_Names.Add(name.ToLower());
                     }
                     this.m_Values = (T[])Enum.GetValues(typeof(T));
                 }

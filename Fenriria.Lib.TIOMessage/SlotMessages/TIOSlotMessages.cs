@@ -304,8 +304,7 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
 
         public static bool _IsSlotMessage(string command)
         {
-            var AStr = command;
-            return AStr.IndexOf(Constants.CSlot) == 0;
+            return command.IndexOf(Constants.CSlot) == 0;
         }
 
         /// <summary>
