@@ -260,8 +260,8 @@ namespace Fenriria.Lib.Security.Certificates
 
             Advapi32.LookupAccountName(null, userName, IntPtr.Zero, ref dataSize, null, ref domainSize, ref sidType);
             var win32Error = Marshal.GetLastWin32Error();
-            // ERROR_INSUFFICIENT_BUFFER = 122 - Data area passed to a system call is too small.
-            return win32Error == 122 || dataSize != 0;
+            // ERROR_INSUFFICIENT_BUFFER: the data area passed to a system call is too small.
+            return win32Error == WinError.ERROR_INSUFFICIENT_BUFFER || dataSize != 0;
         }
     }
 }
