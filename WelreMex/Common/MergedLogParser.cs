@@ -87,8 +87,7 @@ namespace WelreMex.Common
                 // returned.
                 foreach (var source in m_LogEntries)
                 {
-                    var logParser = source.Key;
-                    return logParser.LogDate;
+                    return source.Key.LogDate;
                 }
                 return DateTime.Now;
             }

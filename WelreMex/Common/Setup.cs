@@ -13,7 +13,7 @@ namespace WelreMex.Common
             try
             {
                 Explorer.SendToMenu();
-                Registry.RegisterExtension(".lvs", "Fenriria LogViewer session");
+                Registry.RegisterExtension(Const.SessionFileExt, "Fenriria LogViewer session");
                 foreach (var ext in FileSource.SupportedFileTypes())
                 {
                     Registry.RegisterExtension(ext, "Fenriria log file");

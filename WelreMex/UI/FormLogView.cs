@@ -90,7 +90,7 @@ namespace WelreMex.UI
             {
                 // A session file is resolved to the log it refers to; a null result makes LoadFile
                 // do nothing because File.Exists is false.
-                if (fileName.EndsWith(".lvs", StringComparison.CurrentCultureIgnoreCase))
+                if (fileName.EndsWith(Const.SessionFileExt, StringComparison.CurrentCultureIgnoreCase))
                 {
                     fileName = this.LoadLogSession(fileName);
                 }
@@ -471,8 +471,8 @@ namespace WelreMex.UI
             {
                 using (SaveFileDialog dlg = new SaveFileDialog
                 {
-                    DefaultExt = ".lvs",
-                    FileName = Parser.SourceName + ".lvs",
+                    DefaultExt = Const.SessionFileExt,
+                    FileName = Parser.SourceName + Const.SessionFileExt,
                     Filter = "Fenriria LogViewer session|*.lvs",
                     InitialDirectory = Path.GetDirectoryName(m_FileName),
                     OverwritePrompt = true,
@@ -703,7 +703,7 @@ namespace WelreMex.UI
                     filteredEntries = Parser.GetFilteredEntries((idx, total) => m_FilterProgress = (Int32)(idx * 100L / total));
                     // In tail mode only the newest 100 matching entries are kept; with 100 or
                     // fewer all of them are kept.
-                    filteredEntries = new List<LogEntry>((this.timeFilterMain.TailMode && filteredEntries.Count > 100) ? filteredEntries.GetRange(filteredEntries.Count - 100, 100) : filteredEntries);
+                    filteredEntries = new List<LogEntry>((this.timeFilterMain.TailMode && filteredEntries.Count > TimeFilter.TailCount) ? filteredEntries.GetRange(filteredEntries.Count - TimeFilter.TailCount, TimeFilter.TailCount) : filteredEntries);
                 }
                 catch (Exception e)
                 {
@@ -1272,7 +1272,7 @@ namespace WelreMex.UI
                     {
                         // In tail mode the view keeps only the newest 100 entries, matching the
                         // cap used in UpdateLog.
-                        this.logView.CutEntriesTo(100);
+                        this.logView.CutEntriesTo(TimeFilter.TailCount);
                     }
 
                     if (this.timeFilterMain.Maximum < Parser.NewestTimeStamp)

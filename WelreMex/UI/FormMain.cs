@@ -399,7 +399,7 @@ namespace WelreMex.UI
 										// Folders sort ascending. Files sort descending and keep
 										// only .lvs files or files that FileSource recognises.
 										var folders = Directory.GetDirectories(path).OrderBy(s => s).ToList();
-										var files = Directory.GetFiles(path).Where(f => f.EndsWith(".lvs", StringComparison.CurrentCultureIgnoreCase) || FileSource.GetFileSource(f) != null).OrderByDescending(s => s).ToList();
+										var files = Directory.GetFiles(path).Where(f => f.EndsWith(Const.SessionFileExt, StringComparison.CurrentCultureIgnoreCase) || FileSource.GetFileSource(f) != null).OrderByDescending(s => s).ToList();
 
 										// Did it change? Checked and taken on the main thread, which alone changes the
 										// lists, and only from the latest scan, so an older one finishing last is dropped.
