@@ -267,10 +267,10 @@ namespace Fenriria.Lib.TIOMessage
         {
             try
             {
-                var mes = DeserializeRemoveTag(xml) as TIOMessage;
-                if (mes != null)
+                var message = DeserializeRemoveTag(xml) as TIOMessage;
+                if (message != null)
                 {
-                    return mes;
+                    return message;
                 }
             }
             catch (Exception)
@@ -453,9 +453,9 @@ namespace Fenriria.Lib.TIOMessage
         /// </summary>
         private static bool XmlIgnore(PropertyInfo propInfo)
         {
-            foreach (object atr in propInfo.GetCustomAttributes(typeof(System.Xml.Serialization.XmlIgnoreAttribute), true))
+            foreach (object attribute in propInfo.GetCustomAttributes(typeof(System.Xml.Serialization.XmlIgnoreAttribute), true))
             {
-                if (atr is System.Xml.Serialization.XmlIgnoreAttribute)
+                if (attribute is System.Xml.Serialization.XmlIgnoreAttribute)
                 {
                     return true;
                 }

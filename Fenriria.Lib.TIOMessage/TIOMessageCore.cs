@@ -175,13 +175,13 @@ namespace Fenriria.Lib.TIOMessage
 
         public static TIOMessageSerializeFactory FindByType(Type type)
         {
-            return List.FirstOrDefault(control => control.Type == type);
+            return List.FirstOrDefault(factory => factory.Type == type);
         }
 
         public static TIOMessageSerializeFactory FindByKey(string key)
         {
             // With duplicate keys the first one registered wins.
-            return List.FirstOrDefault(control => control.m_Key == key);
+            return List.FirstOrDefault(factory => factory.m_Key == key);
         }
 
     } // class TIOMessageSerializeFactory
@@ -189,8 +189,8 @@ namespace Fenriria.Lib.TIOMessage
 
     #region Serialize / Deserialize
     /// <summary>
-    /// The root class carries the attribute, so the lookup at 773 finds one on every subclass
-    /// through inheritance.
+    /// The root class carries the attribute, so the lookup in TIOMessageSerialize finds one on
+    /// every subclass through inheritance.
     /// </summary>
     [TIOMessageSerializeAttribute(TIOMessageOuterRootName.XML, RemoveEncoding = true, RemoveNamespace = true)]
     public class TIOMessageCore
@@ -467,9 +467,9 @@ namespace Fenriria.Lib.TIOMessage
 
                             if (RootNodeAttributes != null)
                             {
-                                foreach (var rootNodeAtrribute in RootNodeAttributes)
+                                foreach (var rootNodeAttribute in RootNodeAttributes)
                                 {
-                                    xw.WriteAttributeString(rootNodeAtrribute.Key, rootNodeAtrribute.Value);
+                                    xw.WriteAttributeString(rootNodeAttribute.Key, rootNodeAttribute.Value);
                                 }
                             }
                         }
@@ -576,27 +576,27 @@ namespace Fenriria.Lib.TIOMessage
                         (!typeof(string).IsAssignableFrom(dest.PropertyType))
                     )
                     {
-                        object o1 = source.GetValue(fromObj, null);
+                        object sourceItems = source.GetValue(fromObj, null);
 
-                        if (o1 != null)
+                        if (sourceItems != null)
                         {
-                            var enumerator = ((System.Collections.IEnumerable)o1).GetEnumerator();
+                            var enumerator = ((System.Collections.IEnumerable)sourceItems).GetEnumerator();
 
-                            object o2 = dest.GetValue(toObj, null);
-                            if (o2 == null)
+                            object destItems = dest.GetValue(toObj, null);
+                            if (destItems == null)
                             {
                                 // A null destination collection is created, which needs a
                                 // parameterless constructor.
-                                o2 = Activator.CreateInstance(dest.PropertyType);
-                                dest.SetValue(toObj, o2, null);
+                                destItems = Activator.CreateInstance(dest.PropertyType);
+                                dest.SetValue(toObj, destItems, null);
                             }
 
-                            if (o2 is INewMessageRecord)
+                            if (destItems is INewMessageRecord)
                             {
                                 // Items are appended, so existing items in the destination stay.
                                 while (enumerator.MoveNext())
                                 {
-                                    TransferObjectContent(enumerator.Current, ((INewMessageRecord)o2).NewRecord());
+                                    TransferObjectContent(enumerator.Current, ((INewMessageRecord)destItems).NewRecord());
                                 }
                             }
                         }

@@ -251,10 +251,10 @@ namespace Fenriria.Lib.TIOMessage
 
         private string RetrieveVarString(StringReader sr, int length, int addLength)
         {
-            int strl = RetrieveInteger(sr, length);
+            int stringLength = RetrieveInteger(sr, length);
             // The trailing NUL that WriteVarString appends is read too: a count of 0 is followed by
             // the NUL alone, and for DMsg and DCmd (addLength 1) the count already includes it.
-            return RetrieveString(sr, strl > 0 ? strl + 1 - addLength : 1);
+            return RetrieveString(sr, stringLength > 0 ? stringLength + 1 - addLength : 1);
         }
 
         public string ToBinary(string xml)
@@ -383,7 +383,7 @@ namespace Fenriria.Lib.TIOMessage
         {
             // For DMsg and DCmd the count includes the NUL terminator; other messages count only
             // the text.
-            bool bIsDMsgOrDCmd = IsDMsgOrDCmd(source);
+            bool isDMsgOrDCmd = IsDMsgOrDCmd(source);
 
             foreach (XmlElement xmlPath in def.ChildNodes)
             {
@@ -414,7 +414,7 @@ namespace Fenriria.Lib.TIOMessage
                     // element's inner markup.
                     if (GetAttributeValue(source, name, out s) || GetElementValue(source, name, out s))
                     {
-                        WriteVarString(dest, length, s, (bIsDMsgOrDCmd ? 1 : 0));
+                        WriteVarString(dest, length, s, (isDMsgOrDCmd ? 1 : 0));
                     }
                 }
 

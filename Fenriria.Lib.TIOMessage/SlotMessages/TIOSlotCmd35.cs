@@ -35,21 +35,17 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
         private void SetTextintern(string value)
         {
             m_msglist.Clear();
-            string AStr = value;
-            int i = -1;
-            string s = "";
-            i = AStr.IndexOf("\r\n");
+            int i = value.IndexOf("\r\n");
             while (i > -1)
             {
-                s = AStr.Substring(0, i);
-                m_msglist.Add(s);
-                AStr = AStr.Remove(0, i + 2);
-                i = AStr.IndexOf("\r\n");
+                m_msglist.Add(value.Substring(0, i));
+                value = value.Remove(0, i + 2);
+                i = value.IndexOf("\r\n");
             }
 
-            if ((i == -1) && (AStr.Length > 0))
+            if ((i == -1) && (value.Length > 0))
             {
-                m_msglist.Add(AStr);
+                m_msglist.Add(value);
             }
         }
 
@@ -70,11 +66,11 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
 
             // The text is taken only if it ends in a double splitter, which is kept so the reader
             // finds the last line; otherwise an empty string is sent.
-            string AStr = ListToString(m_msglist, Constants.CInterpreterReplace);
-            if ((AStr.Length > 1) && (AStr[AStr.Length - 1] == '|') && (AStr[AStr.Length - 2] == '|') &&
-                (AStr.Length > 2))
+            string joined = ListToString(m_msglist, Constants.CInterpreterReplace);
+            if ((joined.Length > 1) && (joined[joined.Length - 1] == '|') && (joined[joined.Length - 2] == '|') &&
+                (joined.Length > 2))
             {
-                s = AStr;
+                s = joined;
             }
 
             return text + s;

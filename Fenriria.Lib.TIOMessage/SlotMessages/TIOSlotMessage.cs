@@ -240,42 +240,38 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
             if (s != "")
             {
                 List<string> val = new List<string>();
-                var anz = 0;
-                var p = -1;
-                var val1 = "";
-                p = s.IndexOf("|");
+                var p = s.IndexOf("|");
                 while (p > -1)
                 {
-                    val1 = s.Substring(0, p);
-                    val.Add(val1);
+                    val.Add(s.Substring(0, p));
                     s = s.Remove(0, p + 1);
                     p = s.IndexOf("|");
                 };
-                anz = val.Count;
+                var count = val.Count;
 
-                if (anz > 0)
-                    result.CallWaWi = (val[0] == "1") ? true : false;
+                if (count > 0)
+                    result.CallWaWi = val[0] == "1";
 
-                if (anz > 1)
-                    result.Fridge = (val[1] == "1") ? true : false;
+                if (count > 1)
+                    result.Fridge = val[1] == "1";
 
-                if (anz > 2)
+                if (count > 2)
                     result.OrgBarCode = val[2];
 
-                if (anz > 3)
+                if (count > 3)
                     result.Charge = val[3];
 
-                if (anz > 4)
+                if (count > 4)
                 {
                     // Each reserve part beyond the first is appended with "|" and also returned
                     // through the ref codes.
                     ResCode1 = val[4];
                     result.Reserve = val[4];
-                    if (anz > 5)
+                    if (count > 5)
                     {
                         ResCode2 = val[5];
                         result.Reserve += "|" + val[5];
-                        if (anz > 6)
+                        if (count > 6)
                         {
                             ResCode3 = val[6];
                             result.Reserve += "|" + val[6];
@@ -297,26 +293,22 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
             var result = sstring;
             var val = sstring;
             List<string> res = new List<string>();
-            int anz = 0;
-            int p = -1;
-            string val1 = "";
-            p = val.IndexOf(fromString);
+            int p = val.IndexOf(fromString);
             while (p > -1)
             {
                 result = "";
-                val1 = val.Substring(0, p);
-                res.Add(val1);
+                res.Add(val.Substring(0, p));
                 val = val.Remove(0, p + fromString.Length);
                 p = val.IndexOf(fromString);
             };
-            anz = res.Count;
+            int count = res.Count;
 
             if (res.Count > 0)
             {
-                for (var n = 0; n < anz; n++)
+                for (var n = 0; n < count; n++)
                 {
                     result += res[n];
-                    if (n < (anz - 1))
+                    if (n < (count - 1))
                         result += toString;
                 }
             }
@@ -569,8 +561,8 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
         {
             // Every element is followed by the separator, including the last one.
             string result = "";
-            var anz = list.Count;
-            for (var n = 0; n < anz; n++)
+            var count = list.Count;
+            for (var n = 0; n < count; n++)
             {
                 result += list[n];
                 result += toString;

@@ -212,7 +212,7 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
         /// </summary>
         public static bool IsBarcodeLCB(string value)
         {
-            var Counter = 0;
+            var splitterCount = 0;
             var i = -1;
             var s = value;
             if (s != "")
@@ -220,13 +220,13 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
                 i = s.IndexOf(Constants.CSlotDataSplitter);
                 while (i > -1)
                 {
-                    Counter += 1;
+                    splitterCount += 1;
                     s = s.Remove(0, i + 1);
                     i = s.IndexOf(Constants.CSlotDataSplitter);
                 }
             }
 
-            return Counter == 2;
+            return splitterCount == 2;
         }
 
         /// <summary>
@@ -234,7 +234,7 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
         /// </summary>
         public static bool IsBarCodePZN(string value)
         {
-            var Counter = 0;
+            var splitterCount = 0;
             var i = -1;
             var s = value;
             if (s != "")
@@ -242,13 +242,13 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
                 i = s.IndexOf(Constants.CSlotDataSplitter);
                 while (i > -1)
                 {
-                    Counter += 1;
+                    splitterCount += 1;
                     s = s.Remove(0, i + 1);
                     i = s.IndexOf(Constants.CSlotDataSplitter);
                 }
             }
 
-            return Counter == 0;
+            return splitterCount == 0;
         }
 
         public static string MakeBarCodeLCB(int country, int code, string barCode)
@@ -273,27 +273,24 @@ namespace Fenriria.Lib.TIOMessage.SlotMessages
             code = 0;
             barCode = "";
             var splitList = new List<string>();
-            string strSubString;
             var s = value;
-            int ComparisonValue, Index;
+            int splitterIndex;
             if (useBarcode)
             {
                 barCode = value;
             }
 
-            ComparisonValue = s.IndexOf(Constants.CSlotDataSplitter);
-            while (ComparisonValue > -1)
+            splitterIndex = s.IndexOf(Constants.CSlotDataSplitter);
+            while (splitterIndex > -1)
             {
-                strSubString = s.Substring(0, ComparisonValue);
-                splitList.Add(strSubString);
-                s = s.Remove(0, ComparisonValue + 1);
-                ComparisonValue = s.IndexOf(Constants.CSlotDataSplitter);
+                splitList.Add(s.Substring(0, splitterIndex));
+                s = s.Remove(0, splitterIndex + 1);
+                splitterIndex = s.IndexOf(Constants.CSlotDataSplitter);
             }
 
             splitList.Add(s);
 
-            Index = splitList.Count;
-            if (Index == 3)
+            if (splitList.Count == 3)
             {
                 // A non-numeric part leaves country or code at zero.
                 int.TryParse(splitList[0], out country);
