@@ -45,12 +45,12 @@ namespace WelreMex.Common
         {
             get
             {
-                var fSource = Source as FileSource; 
-                if (fSource != null)
-                    return fSource.LogDate;
+                var fileSource = Source as FileSource; 
+                if (fileSource != null)
+                    return fileSource.LogDate;
 
-                var mSource = Source as MergedSource;
-                return mSource?.LogDate ?? DateTime.Today;
+                var mergedSource = Source as MergedSource;
+                return mergedSource?.LogDate ?? DateTime.Today;
             }
         }
 

@@ -73,15 +73,15 @@ namespace WelreMex.UI
 
             // TargetFrameworkName looks like ".NETFramework,Version=v4.8"; the part after '=' is
             // appended to the version label.
-            var sArr = (AppContext.TargetFrameworkName ?? "").Split('=');
+            var parts = (AppContext.TargetFrameworkName ?? "").Split('=');
             var fw = "";
 
-            if (sArr.Length > 1)
+            if (parts.Length > 1)
             {
-                fw = " " + sArr[1];
+                fw = " " + parts[1];
             }
 
-            toolStripStatusLabelVersion.Text = "Version 1.1.0.0 [22-03]" + fw;
+            toolStripStatusLabelVersion.Text = $"Version {Const.Version} [{Const.Release}]" + fw;
         }
 
         internal FormLogView(string fileName, ILogSync timeStampSync) : this(timeStampSync)
