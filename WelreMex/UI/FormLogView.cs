@@ -1103,7 +1103,7 @@ namespace WelreMex.UI
 
         private void statusStripMain_DoubleClick(Object sender, EventArgs e)
         {
-            if (this.logView.Emtpy)
+            if (this.logView.Empty)
             {
                 AbortLoading();
             }
@@ -1158,7 +1158,7 @@ namespace WelreMex.UI
                 // then highlight usage help when hovering a highlight item, else the shown and
                 // total line counts.
                 toolStripStatusLabelCount.Text = (m_FilterThread != null) ? $"{Parser.SourceName}: Applying filters {m_FilterProgress}%" : (
-                    this.logView.Emtpy ? $"{Parser.SourceName}: Loaded {Parser.EntryCount} lines{(Parser.DroppedEntries > 0 ? $", dropped {Parser.DroppedEntries} lines" : null)} (current time stamp {DateTools.DateTimeToDINDateTime(Parser.CurrentTimeStamp)})" : (
+                    this.logView.Empty ? $"{Parser.SourceName}: Loaded {Parser.EntryCount} lines{(Parser.DroppedEntries > 0 ? $", dropped {Parser.DroppedEntries} lines" : null)} (current time stamp {DateTools.DateTimeToDINDateTime(Parser.CurrentTimeStamp)})" : (
                     statusStripMain.GetItemAt(statusStripMain.PointToClient(MousePosition)) is HighlightToolStripItem ? "Use left click to highlight the selected entry - scroll wheel to select the next/previous highlighted entry - right click to clear highlighting" : $"{Parser.SourceName}: Showing {this.logView.Count} of {Parser.EntryCount} lines")
                     );
             }
@@ -1261,7 +1261,7 @@ namespace WelreMex.UI
         {
             // Entries are appended directly only when the view already shows some; an empty view
             // needs a full filter pass.
-            if (!this.logView.Emtpy)
+            if (!this.logView.Empty)
             {
                 if (this.logView.Count > 0)
                 {

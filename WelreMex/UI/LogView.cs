@@ -178,12 +178,12 @@ namespace WelreMex.UI
             {
                 // Count returns -1 when no list is loaded, so that case is distinct from a loaded
                 // but empty list (0).
-                return Emtpy ? -1 : m_LogEntries.Count;
+                return Empty ? -1 : m_LogEntries.Count;
             }
         }
 
         [Browsable(false)]
-        public bool Emtpy
+        public bool Empty
         {
             get
             {
@@ -526,7 +526,7 @@ namespace WelreMex.UI
         private LogEntryView GetEntryView(int index)
         {
             // Without a list there is no view.
-            if (!Emtpy && index < m_LogEntries.Count)
+            if (!Empty && index < m_LogEntries.Count)
             {
                 LogEntry entry = m_LogEntries[index];
 
@@ -742,7 +742,7 @@ namespace WelreMex.UI
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            if (Emtpy || m_Contexts == null)
+            if (Empty || m_Contexts == null)
             {
                 TextRenderer.DrawText(e.Graphics, Message, m_Font, new Point(8, 8), m_FontColor);
                 return;
@@ -874,7 +874,7 @@ namespace WelreMex.UI
         /// </summary>
         protected override void OnPaintBackground(PaintEventArgs e)
         {
-            if (Emtpy || Count == 0)
+            if (Empty || Count == 0)
             {
                 base.OnPaintBackground(e);
             }
@@ -952,7 +952,7 @@ namespace WelreMex.UI
                     case Keys.End:
                     case Keys.Control | Keys.End:
                         // Without a list there is no last entry to select.
-                        if (!Emtpy)
+                        if (!Empty)
                             SelectedIndex = m_LogEntries.Count - 1;
                         break;
 
@@ -1035,7 +1035,7 @@ namespace WelreMex.UI
         /// </summary>
         internal void CutEntriesTo(int length)
         {
-            if (!Emtpy && Count > length)
+            if (!Empty && Count > length)
             {
                 m_LogEntries.RemoveRange(0, Count - length);
             }
@@ -1124,7 +1124,7 @@ namespace WelreMex.UI
                     break;
 
                 case Keys.Control | Keys.End:
-                    if (!Emtpy)
+                    if (!Empty)
                         SelectedIndex = m_LogEntries.Count - 1;
                     break;
 
@@ -1212,7 +1212,7 @@ namespace WelreMex.UI
 
         internal void SetTimeStamp(DateTime timeStamp)
         {
-            if (!Emtpy)
+            if (!Empty)
             {
                 // Selects the first entry at or after the timestamp, or the last entry if all
                 // entries are earlier.
